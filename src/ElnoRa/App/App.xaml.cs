@@ -1,0 +1,39 @@
+using ElnoRa.App.ViewModels;
+using ElnoRa.App.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElnoRa.App
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class App : Application
+    {
+      public static GymParamViewModel Parameters { get; set; }
+
+        public App ()
+        {
+            // Must run first so the XAML resources and styles exist before either page is built.
+            InitializeComponent();
+            // Whitespace-only counts as no saved document number, so such a member still gets the
+            // sign-up screen.
+            if (!string.IsNullOrWhiteSpace(Helpers.Settings.NumeroDocumentoSettings))
+            {
+               Current.MainPage = new MainPage();
+            }
+            else 
+            {
+                Current.MainPage = new RegisterPage();
+            }
+        }
+
+        protected override void OnSleep ()
+        {
+            base.OnSleep();
+        }
+
+        protected override void OnResume ()
+        {
+            base.OnResume();
+        }
+    }
+}

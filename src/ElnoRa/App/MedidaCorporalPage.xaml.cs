@@ -1,0 +1,94 @@
+namespace ElnoRa.App
+{
+	using System;
+	using DTOs.Xamarin;
+	using ElnoRa.App.Helpers;
+	using Xamarin.Forms;
+	using Xamarin.Forms.Xaml;
+
+	/// <summary>Page that shows a body measurement of the active client.</summary>
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MedidaCorporalPage : ContentPage
+	{
+		/// <summary>Initializes a new instance of the <see cref="MedidaCorporalPage" /> class.</summary>
+		/// <param name="medida">The medida.</param>
+		public MedidaCorporalPage(MedidaXamDto medida)
+		{
+			this.InitializeComponent();
+
+			var cliente = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
+
+			this.lblTitulo.Text = "Medidas tomadas el dia " + medida.FechaString;
+
+			// sexo is true only when SexoId equals this fixed Guid, and it switches the constants
+			// used in MB and IGC.
+			bool sexo = false;
+			if (cliente.SexoId == Guid.Parse("52436bea-3dd9-e712-bf48-340286300989"))
+			{
+				sexo = true;
+			}
+			else
+			{
+				sexo = false;
+			}
+
+			this.lblAltura.Text = "Altura: " + medida.Altura + " cm";
+			this.lblCadera.Text = "Cadera: " + medida.Cadera + " cm";
+			this.lblCintura.Text = "Cintura: " + medida.Cintura + " cm";
+			this.lblCUello.Text = "Cuello: " + medida.Cuello + " cm";
+			this.lblPeso.Text = "Peso: " + medida.Peso + " kg";
+
+			// Altura is in centimetres, so it is divided by 100 to get metres: 70 kg at 175 cm
+			// gives 70 / (1.75 * 1.75) = 22.86. An Altura of zero makes the decimal division
+			// throw.
+			var IMC = medida.Peso / ((medida.Altura / 100) * (medida.Altura / 100));
+			this.lblIMC.Text = "IMC: " + IMC.ToString("N2");
+
+			this.lblIGCDesc.Text = string.Empty;
+
+			// Each band includes its upper bound, so 18.5 is Bajo peso and 24.95 is Sobrepeso.
+			if (IMC <= Convert.ToDecimal(18.5))
+			{
+				this.lblIGCDesc.Text = "(Bajo peso)";
+			}
+			else if (IMC > Convert.ToDecimal(18.5) && IMC <= Convert.ToDecimal(24.9))
+			{
+				this.lblIGCDesc.Text = "(Normal)";
+			}
+			else if (IMC > Convert.ToDecimal(24.9) && IMC <= Convert.ToDecimal(29.9))
+			{
+				this.lblIGCDesc.Text = "(Sobrepeso)";
+			}
+			else
+			{
+				this.lblIGCDesc.Text = "(Obeso)";
+			}
+
+			// Age counts whole 365-day periods since FechaNacimiento.
+			int edad = DateTime.Now.Subtract(cliente.FechaNacimiento).Days / 365;
+
+			// The subtracted term is 5 or 161 depending on sexo, and a further 1 is taken off in
+			// both cases.
+			var MB = 10 * medida.Peso +
+			   Convert.ToDecimal(6.5) * medida.Altura -
+			   5 * edad - (sexo ? 5 : 161) - 1;
+
+			this.lblMB.Text = "Metabolismo Basal: " + MB.ToString("N2");
+
+			var IGC = Convert.ToDecimal(1.2) * IMC +
+				Convert.ToDecimal(0.23) * edad - Convert.ToDecimal(10.8) * (sexo ? 1 : 0) -
+				Convert.ToDecimal(5.4);
+
+			this.lblIGC.Text = "Indice Grasa Corporal: " + IGC.ToString("N2") + "%";
+
+			this.lblObs.Text = "Observaciones: " + medida.Observaciones;
+
+			// The close button is shown only on iOS.
+			this.VolverButton.IsVisible = Device.RuntimePlatform.Equals("iOS");
+			this.VolverButton.Clicked += async (sender, e) =>
+			{
+				await this.Navigation.PopAsync();
+			};
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using Plugin.Connectivity;
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElnoRa.App
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NoConnectPage : ContentPage
+    {
+        public NoConnectPage()
+        {
+            InitializeComponent();
+
+            //Gesto de tap para volver a intentar
+            var tapGesture = new TapGestureRecognizer();
+            tapGesture.Tapped += Tap_Tapped;
+
+            // This lookup must follow InitializeComponent, because the named image exists only
+            // after the XAML has loaded.
+            var image = this.FindByName<Image>("ool");
+            image.GestureRecognizers.Add(tapGesture);
+
+        }
+
+        void Tap_Tapped(object sender, EventArgs e)
+        {
+            if (!CrossConnectivity.Current.IsConnected)
+            {
+                Navigation.PopAsync();
+            }
+        }
+
+        /// <summary>
+        /// When this page is the only one on the stack, going back replaces the app root.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            //Si es la última página, abre el MainPage
+            if (Navigation.NavigationStack.Count <= 1)
+                Application.Current.MainPage = new MainPage();
+            // Returning false lets the platform finish its usual back handling, so the new
+            // MainPage set above is shown without the back press being swallowed.
+            return false;
+        }
+
+    }
+}
