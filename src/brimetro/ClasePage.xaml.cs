@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
-using FFImageLoading.Work;
 using DTOs.Xamarin;
 
 namespace brimetro

@@ -1,5 +1,3 @@
-using ElnoRa.App.ViewModels;
-using ElnoRa.App.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -100,4 +100,15 @@ namespace ElnoRa.App
             abonosListView.ItemsSource = lista;
         }
     }
+
+    /// <summary>
+    /// A plan row of the carnet: its expiry text and colour, and the activities the plan covers.
+    /// </summary>
+    public class AbonoCarnet
+    {
+        public string Nombre { get; set; }
+        public string Vencimiento { get; set; }
+        public Color VencColor { get; set; }
+        public IList<ActividadXamDto> Actividades { get; set; }
+    }
 }

@@ -2,7 +2,7 @@ namespace ElnoRa.App
 {
 	using global::Xamarin.Forms;
 	using global::Xamarin.Forms.Xaml;
-    using DTOs.Xamarin;
+    using global::DTOs.Xamarin;
     using Services;
 	using System.Linq;
 	public partial class DeportEjercicioPage : ContentPage

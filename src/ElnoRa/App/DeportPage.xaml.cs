@@ -1,6 +1,5 @@
 using DTOs.Xamarin;
 using Newtonsoft.Json;
-using ElnoRa.App.DataProvider;
 using ElnoRa.App.Services;
 using System;
 using System.Linq;

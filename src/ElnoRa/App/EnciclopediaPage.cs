@@ -78,7 +78,7 @@ namespace ElnoRa.App
             try
             {
                 IsBusy = true;
-                string UsuarioActivoKey = Session.Get(Constantes.UsuarioActivoKey);
+                string UsuarioActivoKey = Session.Get(Constantes.UsuarioActivoKey) as string;
 
                 #region Header
 
@@ -103,6 +103,7 @@ namespace ElnoRa.App
                             {
                                 Children =
                                 {
+                                    {
                                     new Image
                                     {
                                         Aspect = Aspect.AspectFill,
@@ -110,10 +111,11 @@ namespace ElnoRa.App
                                         HeightRequest = 300,
                                         VerticalOptions = LayoutOptions.FillAndExpand,
                                         HorizontalOptions = LayoutOptions.FillAndExpand
-                                    }, {
+                                    },
                                         new Rectangle(0.5, 0.5, 1, 1),
                                         AbsoluteLayoutFlags.All
                                     },
+                                    {
                                     new Label
                                     {
                                         Text = grupoMuscularName,
@@ -123,7 +125,6 @@ namespace ElnoRa.App
                                         HorizontalTextAlignment = TextAlignment.Center,
                                         HorizontalOptions = LayoutOptions.Center
                                     },
-                                    {
                                         new Rectangle(0.5, 0.5, -1, -1),
                                         AbsoluteLayoutFlags.PositionProportional
                                     }

@@ -50,7 +50,7 @@ namespace ElnoRa.App
             try
             {
                 IsBusy = true;
-                string UsuarioActivoKey = Helpers.Session.Get(Helpers.Constantes.UsuarioActivoKey);
+                string UsuarioActivoKey = Helpers.Session.Get(Helpers.Constantes.UsuarioActivoKey) as string;
                 UriImageSource source = new UriImageSource { Uri = new Uri(BaseService.BASEADDRESS + "/images/enciclopedia.png"), CachingEnabled = false };
                 StackLayout c = new StackLayout()
                 {
@@ -112,5 +112,18 @@ namespace ElnoRa.App
         public Guid Id { get; set; }
         public ImageSource Link { get; set; }
         public string Nombre { get; set; }
+    }
+
+    public static class ViewExtensions
+    {
+        /// <summary>
+        /// Runs the action on the view and returns the view, so attached properties can be set
+        /// inside an initializer.
+        /// </summary>
+        public static T Apply<T>(this T view, Action<T> action)
+        {
+            action(view);
+            return view;
+        }
     }
 }

@@ -3,20 +3,14 @@ using System.Collections.Generic;
 using ElnoRa.App;
 using ElnoRa.App.Helpers;
 using Newtonsoft.Json;
-using ElnoRa.App.Entities.Gym;
 using System.Linq;
 
 using DTOs.Xamarin;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ElnoRa.App.ViewModels;
 
-using ElnoRa.App.ViewModels.Gym;
-using ElnoRa.App.Pages;
 
 using ElnoRa.App.Services;
-using ElnoRa.App.Clases.CarnetDeportivo;
-using ElnoRa.App.ModulosCliente.Clases.CarnetDeportivo;
 
 
 
@@ -175,7 +169,7 @@ public partial class MainPage : MasterDetailPage
 
                 var page = (Page)Activator.CreateInstance(item.TargetType);
                 page.Title = item.Title;
-                Detail = new NavigationPage(new NutriPage());
+                Detail = new NavigationPage(new Dietas());
             }
 
 

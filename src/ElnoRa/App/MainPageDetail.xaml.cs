@@ -316,7 +316,7 @@ namespace ElnoRa.App
 					return;
 				}
 
-				await Navigation.PushAsync(new NutriPage());
+				await Navigation.PushAsync(new Dietas());
 			}
 			else if (taped.ClassId == "Dietas")
 			{                                             

@@ -1,7 +1,7 @@
 namespace ElnoRa.App
 {
 	using System;
-	using DTOs.Xamarin;
+	using global::DTOs.Xamarin;
 	using ElnoRa.App.Helpers;
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;

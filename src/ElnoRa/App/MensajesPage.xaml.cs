@@ -115,4 +115,20 @@ namespace ElnoRa.App
             return false;
         }
     }
+
+    /// <summary>
+    /// One chat bubble: who wrote it, its text and time, and how the row template draws it.
+    /// </summary>
+    public class MensajeModelo
+    {
+        public string EmailFrom { get; set; }
+        public string EmailTo { get; set; }
+        public string Mensaje { get; set; }
+        public DateTime Fecha { get; set; }
+        public string FechaString { get { return Fecha.ToString("dd/MM/yyyy HH:mm"); } }
+        public Color BackgroundColor { get; set; }
+        public Color TextColor { get; set; }
+        public LayoutOptions HorizontalOptions { get; set; }
+        public bool Leido { get; set; }
+    }
 }

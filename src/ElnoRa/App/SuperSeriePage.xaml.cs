@@ -14,9 +14,9 @@ namespace ElnoRa.App
         /// Full exercise list passed in by the caller; this page only filters it and never changes
         /// it.
         /// </summary>
-        IList<DTOs.Xamarin.EjercicioXamDto> ejercicios;
+        IList<global::DTOs.Xamarin.EjercicioXamDto> ejercicios;
         int superSerie;
-        public SuperSeriePage(int superSerie, IList<DTOs.Xamarin.EjercicioXamDto> ejercicios, DayOfWeek dia)
+        public SuperSeriePage(int superSerie, IList<global::DTOs.Xamarin.EjercicioXamDto> ejercicios, DayOfWeek dia)
         {
             InitializeComponent();
             // Caching is turned off both on the source and on the CachedImage, so the gif is

@@ -101,7 +101,7 @@ namespace ElnoRa.App
 
                 try
                     {
-                    var jsonReserva = JsonConvert.SerializeObject(new Reserva { ClaseId = new Guid(clase.ClaseId), ClienteId = cliente.Id, EstadoReserva = EstadoReserva.Reservado });
+                    var jsonReserva = JsonConvert.SerializeObject(new Reserva { ClaseId = new Guid(clase.ClaseId), ClienteId = cliente.Id, EstadoReserva = EstadoReserva.Confirmada });
                     await BaseService.PostAsync("api/v1/reserva", jsonReserva);
                     this.clase.Estado = "RESERVADO";
                     }

@@ -1,5 +1,6 @@
 using System;
 using DTOs.Xamarin;
+using ElnoRa.Web.DTOs.Abonos;
 using global::Xamarin.Forms;
 
 namespace ElnoRa.App.DTOs

@@ -17,5 +17,6 @@ namespace ElnoRa.Web.DTOs.Abonos
     {
         public System.Guid Id { get; set; }
         public string Nombre { get; set; }
+        public System.DateTime? FechaBaja { get; set; }
     }
 }

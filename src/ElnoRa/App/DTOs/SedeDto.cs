@@ -1,0 +1,11 @@
+using global::DTOs.Xamarin;
+
+namespace ElnoRa.App.DTOs
+{
+    /// <summary>
+    /// Branch as the service sends it inside classes, rooms and teachers.
+    /// </summary>
+    public class SedeDto : SedeXamDto
+    {
+    }
+}
