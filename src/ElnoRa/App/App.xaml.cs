@@ -12,6 +12,8 @@ namespace ElnoRa.App
         {
             // Must run first so the XAML resources and styles exist before either page is built.
             InitializeComponent();
+            // Points every service call at the saved gym service before the first page loads.
+            new Services.BaseService();
             // Whitespace-only counts as no saved document number, so such a member still gets the
             // sign-up screen.
             if (!string.IsNullOrWhiteSpace(Helpers.Settings.NumeroDocumentoSettings))

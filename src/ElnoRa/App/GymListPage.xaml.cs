@@ -34,7 +34,7 @@ namespace ElnoRa.App
         {
             // BASEADDRESS is shared state; it must point at the directory here because a gym
             // selection repoints it at that gym's service.
-            BaseService.BASEADDRESS = "https://api.gymdirectory.example/";
+            BaseService.BASEADDRESS = BaseService.DIRECTORYADDRESS;
             var get = await BaseService.GetAsync("v1/gym", "", true);
             var gyms = JsonConvert.DeserializeObject<List<GymViewModel>>(get);
             this.gyms = gyms;

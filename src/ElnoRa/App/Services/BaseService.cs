@@ -17,6 +17,10 @@ namespace ElnoRa.App.Services
         /// Shared by every static call; replaced whenever a BaseService is constructed.
         /// </summary>
         public static string BASEADDRESS = "http://gym-service.example/";
+        /// <summary>
+        /// The gym directory that lists every gym and its service address.
+        /// </summary>
+        public static string DIRECTORYADDRESS = "https://api.gymdirectory.example/";
         public BaseService()
         {
             // Overwrites the static address for all callers, so static calls made before any
