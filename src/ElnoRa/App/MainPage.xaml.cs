@@ -34,7 +34,7 @@ public partial class MainPage : MasterDetailPage
 
             // A "MensajeNuevo" message marks the chat button as having unread news.
             // ToolbarItem_Clicked restores the normal icon.
-            MessagingCenter.Subscribe<MainPage>(this, "MensajeNuevo", (sender) =>
+            MessagingCenter.Subscribe<MensajesPage>(this, "MensajeNuevo", (sender) =>
             {
                 this.chatToolbarItem.Icon = "nuevo.png";
             });
@@ -79,6 +79,8 @@ public partial class MainPage : MasterDetailPage
                 Settings.GymServiceRestSettings = "";
                 Settings.NumeroDocumentoSettings = "";
                 Settings.Clear();
+                // The signed-in member is kept in the session; the next one must not find it.
+                Session.Clear();
                 Application.Current.MainPage = new RegisterPage();
                 return;
             }

@@ -74,6 +74,22 @@ namespace ElnoRa.App
                     Title = "Mis Encuestas",
                     TargetType = typeof(EncuestasPage)
                 },
+                new MainPageMenuItem
+                {
+                    Id = 4,
+                    Icono = "profesores.png",
+                    ClassId = "Profesores",
+                    Title = "Profesores",
+                    TargetType = typeof(ProfesoresPage)
+                },
+                new MainPageMenuItem
+                {
+                    Id = 5,
+                    Icono = "perfil.png",
+                    ClassId = "Mi Perfil",
+                    Title = "Mi Perfil",
+                    TargetType = typeof(MyProfilePage)
+                },
 
                 new MainPageMenuItem
                 {

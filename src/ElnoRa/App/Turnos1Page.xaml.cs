@@ -113,7 +113,6 @@ namespace ElnoRa.App
                 lista = new List<ActividadData>();
                 lista1 = new List<ActividadData>();
 
-                containerImage = new StackLayout();
                 containerImage.Children.Clear();
                 var usuarioActivo = (Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto);
                 // The member is reloaded from the service on every refresh so plans and bookings

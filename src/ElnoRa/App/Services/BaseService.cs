@@ -46,14 +46,13 @@ namespace ElnoRa.App.Services
                     StringContent contentParam = new StringContent(param, Encoding.UTF8, "application/json");
                     httpResponse = await httpClient.PostAsync(methodUri, contentParam);
 
-                    // Throws on a non-success status before the body is read, so result is still
-                    // empty in the catch below.
-                    httpResponse.EnsureSuccessStatusCode();
-                    if (httpResponse.Content == null)
+                    // The body is read before the status is checked, so a refused request's body
+                    // reaches the catch below as result.
+                    if (httpResponse.Content != null)
                     {
-                        return string.Empty;
+                        result = await httpResponse.Content.ReadAsStringAsync();
                     }
-                    result = await httpResponse.Content.ReadAsStringAsync();
+                    httpResponse.EnsureSuccessStatusCode();
                     if (string.IsNullOrWhiteSpace(result))
                     {
                         return string.Empty;
@@ -63,8 +62,8 @@ namespace ElnoRa.App.Services
                 }
                 catch (Exception exc)
                 {
-                    // Any failure with no body read, including network errors, is reported with
-                    // this fixed booking-expiry message.
+                    // A failure that left no body, network errors included, is reported with this
+                    // fixed booking-expiry message; otherwise the body is the message.
                     if (string.IsNullOrWhiteSpace(result))
                     {
                         throw new Exception("No puedes reservar turnos despues de tu fecha de vencimiento");
