@@ -11,6 +11,6 @@ namespace ElnoRa.App
         /// <summary>
         /// Built on every read from the lowercased name, so Nombre must not be null.
         /// </summary>
-        public ImageSource IconSource { get { return ImageSource.FromUri(new Uri("https://api.gymdirectory.example/images/" + Nombre.ToLower() + "_icon.png")); } }
+        public ImageSource IconSource { get { return ImageSource.FromUri(new Uri(Services.BaseService.DIRECTORYADDRESS + "images/" + Nombre.ToLower() + "_icon.png")); } }
     }
 }
