@@ -36,7 +36,7 @@ namespace ElnoRa.Phone
         {
             numbered = dialog == null;
             var page = chain.Last();
-            var title = chain.Select(p => p.Title).LastOrDefault(t => !string.IsNullOrWhiteSpace(t)) ?? page.GetType().Name;
+            var title = string.IsNullOrWhiteSpace(page.Title) ? page.GetType().Name : page.Title;
             lines.Add("== " + title + " ==");
             var bar = new List<string>();
             if (openMenu != null)
@@ -93,17 +93,17 @@ namespace ElnoRa.Phone
                 case Label label:
                     if (tap != null || (!inRow && !string.IsNullOrWhiteSpace(label.Text)))
                     {
-                        Line(Mark(label.Text, label.Text, tap));
+                        Line(Mark(Shown(label), label.Text, tap));
                     }
                     return;
                 case Button button:
                     Line(Mark("(" + button.Text + ")", button.Text, button.IsEnabled ? (Action)button.SendClicked : null));
                     return;
                 case Entry entry:
-                    Line(Mark("Entry: " + Shown(entry.Text, entry.Placeholder), entry.Placeholder, null, entry.IsEnabled ? v => entry.Text = v : (Action<string>)null));
+                    Line(Mark("Entry: " + Shown(entry.Text, entry.Placeholder), "Entry: " + entry.Placeholder, null, entry.IsEnabled ? v => entry.Text = v : (Action<string>)null));
                     return;
                 case SearchBar search:
-                    Line(Mark("Buscar: " + Shown(search.Text, search.Placeholder), search.Placeholder, null, v => search.Text = v));
+                    Line(Mark("Buscar: " + Shown(search.Text, search.Placeholder), "Buscar: " + search.Placeholder, null, v => search.Text = v));
                     return;
                 case Picker picker:
                     Line(Mark("Picker " + picker.Title + ": " + (picker.SelectedItem ?? "-") + " (" + string.Join(", ", picker.Items) + ")",
@@ -113,11 +113,8 @@ namespace ElnoRa.Phone
                     Line(Mark("Fecha: " + date.Date.ToString(date.Format ?? "d"), "Fecha", null,
                         date.IsEnabled ? v => date.Date = DateTime.ParseExact(v, "dd/MM/yyyy", CultureInfo.InvariantCulture) : (Action<string>)null));
                     return;
-                case Image image:
-                    if (tap != null || !inRow)
-                    {
-                        Line(Mark("Imagen: " + Describe(image.Source), Describe(image.Source), tap));
-                    }
+                case Image image when image.Source != null:
+                    Line(Mark("Imagen: " + Describe(image.Source), Describe(image.Source), tap));
                     return;
                 case WebView web:
                     Line("Web: " + Describe(web.Source));
@@ -177,7 +174,7 @@ namespace ElnoRa.Phone
             {
                 if (!string.IsNullOrWhiteSpace(label.Text))
                 {
-                    yield return label.Text.Trim();
+                    yield return Shown(label).Trim();
                 }
                 yield break;
             }
@@ -188,6 +185,15 @@ namespace ElnoRa.Phone
                     yield return text;
                 }
             }
+        }
+
+        /// <summary>
+        /// A label's text; green and red text, which tell good from bad, say their colour.
+        /// </summary>
+        static string Shown(Label label)
+        {
+            var colour = label.TextColor == Color.Green ? " (verde)" : label.TextColor == Color.Red ? " (rojo)" : "";
+            return label.Text + colour;
         }
 
         static string Shown(string text, string placeholder)
