@@ -1,0 +1,81 @@
+using ElnoRa.App.Helpers;
+using Xunit;
+
+namespace ElnoRa.App.Tests
+{
+    /// <summary>
+    /// J4 side menu, J5 home tiles, J6 no connection, and the gates before a module opens.
+    /// </summary>
+    public class MenuTests : AppTest
+    {
+        public MenuTests(Gym gym) : base(gym) { }
+
+        [Fact]
+        public void MenuShowsTheMemberOpensEntriesAndSignsOut()
+        {
+            Start(Martin);
+            var menu = Do("tap menú");
+            Assert.Contains("Martín Gómez", menu);
+            Assert.Contains("Imagen: (foto)", menu);
+
+            Assert.Contains("== Medidas Corporales ==", Do("tap Medidas Corporales"));
+            Do("tap menú");
+            Assert.Contains("No hay encuestas actualmente", Do("tap Mis Encuestas"));
+            Do("tap Aceptar");
+            Do("tap menú");
+
+            Assert.Contains("== Ingresar ==", Do("tap Cerrar Sesion"));
+            Assert.Equal("", Settings.NumeroDocumentoSettings);
+            Assert.Null(Session.Get(Constantes.UsuarioActivoKey));
+        }
+
+        [Fact]
+        public void MenuEntriesWaitForTheFeeAndThePendingSurveys()
+        {
+            Start(Laura);
+            Do("tap menú");
+            Assert.Contains("Tienes que Abonar la Cuota", Do("tap Medidas Corporales"));
+
+            Start(Sofia);
+            Do("tap menú");
+            Assert.Contains("(Ir a Encuestas)", Do("tap Medidas Corporales"));
+            Assert.Contains("== Mis Encuestas ==", Do("tap Ir a Encuestas"));
+        }
+
+        [Fact]
+        public void HomeHasATileForEachBillableSelectableModuleThenTheEncyclopedia()
+        {
+            var screen = Start(Martin);
+
+            InOrder(screen, "▸ Turnos", "▸ Entrenamiento", "▸ Nutricion", "▸ Dietas", "▸ Clases Grabadas", "▸ Enciclopedia de Ejercicios");
+            Assert.DoesNotContain("Administracion", screen);
+            Assert.DoesNotContain("Progreso", screen);
+            Assert.Contains("== Clases Grabadas ==", Do("tap Clases Grabadas"));
+        }
+
+        [Fact]
+        public void TilesWaitForTheFeeThePendingSurveysAndTheModule()
+        {
+            Start(Laura);
+            Assert.Contains("Tienes que Abonar la Cuota", Do("tap Dietas"));
+
+            Start(Sofia);
+            Do("tap Dietas");
+            Assert.Contains("== Inicio ==", Do("tap Cancelar"));
+
+            Start(Diego);
+            Assert.Contains("No tenés este Módulo Activo", Do("tap Nutricion"));
+            Do("tap Aceptar");
+            Assert.Contains("== Turnos y Cronograma ==", Do("tap Turnos"));
+        }
+
+        [Fact]
+        public void LosingTheNetworkShowsTheNoConnectionPageUntilItComesBack()
+        {
+            Start(Martin);
+
+            Assert.Contains("== NoConnectPage ==", Do("network off"));
+            Assert.Contains("== Inicio ==", Do("network on"));
+        }
+    }
+}
