@@ -14,8 +14,9 @@ namespace ElnoRa.GymService
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.ClearProviders();
-            var app = builder.Build();
             var datos = Datos.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            builder.Services.AddSingleton(datos);
+            var app = builder.Build();
 
             // Every reply is built and written out under the lock, as the requests come in parallel.
             IResult With(Func<object> reply)
