@@ -6,6 +6,7 @@ using ElnoRa.App.Helpers;
 using ElnoRa.GymService;
 using ElnoRa.Phone;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Plugin.Connectivity;
 using Plugin.Settings;
 using Xunit;
@@ -31,6 +32,11 @@ namespace ElnoRa.App.Tests
         }
 
         public string Address { get; }
+
+        /// <summary>
+        /// What the service holds.
+        /// </summary>
+        internal Datos Datos => app.Services.GetRequiredService<Datos>();
 
         public HttpClient Http { get; }
 

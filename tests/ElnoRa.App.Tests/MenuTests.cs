@@ -26,7 +26,12 @@ namespace ElnoRa.App.Tests
 
             Assert.Contains("== Ingresar ==", Do("tap Cerrar Sesion"));
             Assert.Equal("", Settings.NumeroDocumentoSettings);
-            Assert.Null(Session.Get(Constantes.UsuarioActivoKey));
+            // Another member signing in on the same run sees their own data.
+            Do("tap Elegir Gimnasio");
+            Do("tap Gimnasio Fénix");
+            Do("type Entry=" + Laura);
+            Do("tap Ingresar");
+            Assert.Contains("Laura Díaz", Do("tap carnet.png"));
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace ElnoRa.App.Tests
 
             Settings.GymServiceRestSettings = gym.Address;
             Settings.NumeroDocumentoSettings = Martin;
+            BaseService.BASEADDRESS = null;
             var screen = Start();
 
             Assert.Contains("== Inicio ==", screen);
