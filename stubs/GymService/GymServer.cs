@@ -116,7 +116,7 @@ namespace ElnoRa.GymService
             app.MapGet("/api/v1/ejercicio", (Guid? id) => With(() => id == null
                 ? datos.Ejercicios
                 : datos.Ejercicios.SingleOrDefault(e => Datos.Id(e) == id) ?? (object)Results.NotFound()));
-            app.MapGet("/api/v1/noticias", (string userName) => With(() => datos.Noticias.Where(n =>
+            app.MapGet("/api/v1/noticias", () => With(() => datos.Noticias.Where(n =>
                 n["FechaPublicacion"].GetValue<DateTime>() <= DateTime.Now && n["FechaBaja"] == null)));
 
             app.MapGet("/api/v1/clase", (string fecha) => With(() =>

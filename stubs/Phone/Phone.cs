@@ -94,20 +94,6 @@ namespace ElnoRa.Phone
         }
 
         /// <summary>
-        /// Toasts, calls, opened addresses and failures, in order.
-        /// </summary>
-        public IReadOnlyList<string> Events
-        {
-            get
-            {
-                lock (events)
-                {
-                    return events.ToList();
-                }
-            }
-        }
-
-        /// <summary>
         /// The screen as it was last read out.
         /// </summary>
         public string Screen => screen.Text;
@@ -151,11 +137,15 @@ namespace ElnoRa.Phone
         }
 
         /// <summary>
-        /// The events not yet read and the current screen.
+        /// The events not yet read (toasts, calls, opened addresses, failures) and the screen.
         /// </summary>
         public string Output()
         {
-            var news = Events.Skip(eventsRead).Select(e => "» " + e).ToList();
+            List<string> news;
+            lock (events)
+            {
+                news = events.Skip(eventsRead).Select(e => "» " + e).ToList();
+            }
             eventsRead += news.Count;
             return string.Join(Environment.NewLine, news.Concat(new[] { screen.Text }));
         }
@@ -285,24 +275,6 @@ namespace ElnoRa.Phone
                 }
             }
             screen = loop.Invoke(Render);
-        }
-
-        /// <summary>
-        /// Reads the screen again until it shows text, for at most the given time.
-        /// </summary>
-        public bool WaitFor(string text, int seconds = 10)
-        {
-            var watch = Stopwatch.StartNew();
-            do
-            {
-                Settle();
-                if (screen.Text.Contains(text))
-                {
-                    return true;
-                }
-            }
-            while (watch.Elapsed < TimeSpan.FromSeconds(seconds));
-            return false;
         }
 
         public void Dispose()
