@@ -1,10 +1,13 @@
-// Stand-in for the gym's database: the seed file (seed.json), loaded at start, and the changes of
-// this run, kept in memory. Dates written "@+n" or "@-n HH:mm" in the seed are days from today.
+// Stand-in for the gym's database: the seed file (seed.json), loaded at start into the entities
+// the app shares with its gym service, and the changes of this run, kept in memory. Dates written
+// "@+n" or "@-n HH:mm" in the seed are days from today.
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using DTOs.Xamarin;
+using ElnoRa.App.DTOs;
 
 namespace ElnoRa.GymService
 {
@@ -53,7 +56,8 @@ namespace ElnoRa.GymService
             // given that day.
             foreach (var reserva in datos.Reservas)
             {
-                reserva.ClaseId = datos.Ocurrencia(datos.Clases.Single(c => c.Id == reserva.ClaseId), reserva.Fecha).Id;
+                reserva.ClaseId = datos.Ocurrencia(datos.Clases.Single(c => c.Id == reserva.Clase.Id), reserva.Clase.Fecha).Id;
+                reserva.Clase = null;
             }
             return datos;
         }
@@ -81,7 +85,7 @@ namespace ElnoRa.GymService
         public List<KeyValuePair<string, int>> TurnosDisponibles(Cliente cliente)
         {
             var reservas = Reservas.Where(r => r.ClienteId == cliente.Id).Select(r => ocurrencias[r.ClaseId].Clase.ActividadId).ToList();
-            return Abonos.Where(a => cliente.AbonoIds.Contains(a.Id))
+            return Abonos.Where(a => cliente.Abonos.Any(x => x.Id == a.Id))
                 .SelectMany(a => a.Actividades)
                 .Where(x => x.CantidadClases > 0)
                 .GroupBy(x => x.ActividadId)
@@ -91,10 +95,24 @@ namespace ElnoRa.GymService
 
         public IEnumerable<Ocurrencia> ClasesDelDia(DateTime dia)
         {
-            return Clases.Where(c => c.Repetir ? c.SeDictaEl(dia.DayOfWeek) : c.Fecha.Date == dia.Date)
+            return Clases.Where(c => c.Repetir ? SeDicta(c, dia.DayOfWeek) : c.Fecha.Date == dia.Date)
                 .Select(c => Ocurrencia(c, dia))
                 .OrderBy(o => o.Fecha)
                 .ToList();
+        }
+
+        static bool SeDicta(Clase clase, DayOfWeek dia)
+        {
+            switch (dia)
+            {
+                case DayOfWeek.Monday: return clase.Lunes;
+                case DayOfWeek.Tuesday: return clase.Martes;
+                case DayOfWeek.Wednesday: return clase.Miercoles;
+                case DayOfWeek.Thursday: return clase.Jueves;
+                case DayOfWeek.Friday: return clase.Viernes;
+                case DayOfWeek.Saturday: return clase.Sabado;
+                default: return clase.Domingo;
+            }
         }
 
         public bool TryOcurrencia(Guid id, out Ocurrencia ocurrencia) => ocurrencias.TryGetValue(id, out ocurrencia);
@@ -131,114 +149,6 @@ namespace ElnoRa.GymService
         }
     }
 
-    sealed class Cliente
-    {
-        public Guid Id { get; set; }
-        public string Nombre { get; set; }
-        public string Apellido { get; set; }
-        public string NombreCompleto => Nombre + " " + Apellido;
-        public Guid TipoDocumentoId { get; set; }
-        public string NroDocumento { get; set; }
-        public string CorreoElectronico { get; set; }
-        public Guid SexoId { get; set; }
-        public DateTime FechaNacimiento { get; set; }
-        public string Telefono { get; set; }
-        public string Celular { get; set; }
-        public Guid? SedeId { get; set; }
-        public DateTime FechaAlta { get; set; }
-        public string Foto { get; set; }
-        public List<Guid> ModuloIds { get; set; }
-        public List<Guid> AbonoIds { get; set; }
-    }
-
-    sealed class Profesor
-    {
-        public Guid Id { get; set; }
-        public string Nombre { get; set; }
-        public string Apellido { get; set; }
-        public string NombreCompleto => Nombre + " " + Apellido;
-        public string Foto { get; set; }
-        public List<Guid> ActividadIds { get; set; }
-    }
-
-    sealed class Actividad
-    {
-        public Guid Id { get; set; }
-        public string Nombre { get; set; }
-        /// <summary>
-        /// 0: an activity without classes, open all day.
-        /// </summary>
-        public int Tipo { get; set; }
-        public DateTime? FechaBaja { get; set; }
-    }
-
-    sealed class Abono
-    {
-        public Guid Id { get; set; }
-        public string Nombre { get; set; }
-        public int Meses { get; set; }
-        public decimal Precio { get; set; }
-        public bool EsPack { get; set; }
-        public List<Guid> SedeIds { get; set; }
-        public List<AbonoActividad> Actividades { get; set; }
-    }
-
-    sealed class AbonoActividad
-    {
-        public Guid ActividadId { get; set; }
-        public int CantidadClases { get; set; }
-    }
-
-    sealed class Pago
-    {
-        public Guid Id { get; set; }
-        public Guid ClienteId { get; set; }
-        public Guid? AbonoId { get; set; }
-        public DateTime FechaPago { get; set; }
-        public DateTime? ProximoVencimiento { get; set; }
-        public decimal Importe { get; set; }
-    }
-
-    /// <summary>
-    /// A class of the weekly schedule (Repetir with its weekdays) or of one date (Fecha).
-    /// </summary>
-    sealed class Clase
-    {
-        public Guid Id { get; set; }
-        public Guid SedeId { get; set; }
-        public Guid SalaId { get; set; }
-        public Guid ActividadId { get; set; }
-        public Guid ProfesorId { get; set; }
-        public DateTime Fecha { get; set; }
-        public int Hora { get; set; }
-        public int Minuto { get; set; }
-        public int Duracion { get; set; }
-        public int Capacidad { get; set; }
-        public int? MinutosCancelacion { get; set; }
-        public bool Repetir { get; set; }
-        public bool Lunes { get; set; }
-        public bool Martes { get; set; }
-        public bool Miercoles { get; set; }
-        public bool Jueves { get; set; }
-        public bool Viernes { get; set; }
-        public bool Sabado { get; set; }
-        public bool Domingo { get; set; }
-
-        public bool SeDictaEl(DayOfWeek dia)
-        {
-            switch (dia)
-            {
-                case DayOfWeek.Monday: return Lunes;
-                case DayOfWeek.Tuesday: return Martes;
-                case DayOfWeek.Wednesday: return Miercoles;
-                case DayOfWeek.Thursday: return Jueves;
-                case DayOfWeek.Friday: return Viernes;
-                case DayOfWeek.Saturday: return Sabado;
-                default: return Domingo;
-            }
-        }
-    }
-
     sealed class Ocurrencia
     {
         public Guid Id;
@@ -246,36 +156,11 @@ namespace ElnoRa.GymService
         public DateTime Fecha;
     }
 
-    sealed class Reserva
+    /// <summary>
+    /// A survey and whether the member has answered it.
+    /// </summary>
+    sealed class Encuesta : EncuestaXamarin
     {
-        public Guid Id { get; set; }
-        public Guid ClienteId { get; set; }
-        public Guid ClaseId { get; set; }
-        /// <summary>
-        /// In the seed only: the day of the booked class.
-        /// </summary>
-        public DateTime Fecha { get; set; }
-        public DateTime? FechaReserva { get; set; }
-    }
-
-    sealed class Mensaje
-    {
-        public Guid Id { get; set; }
-        public DateTime Fecha { get; set; }
-        public string Texto { get; set; }
-        public bool Leido { get; set; }
-        public Guid OrigenId { get; set; }
-        public Guid DestinoId { get; set; }
-    }
-
-    sealed class Encuesta
-    {
-        public Guid Id { get; set; }
-        public Guid ClienteId { get; set; }
-        public Guid ProfesorId { get; set; }
-        public DateTime Fecha { get; set; }
-        public int Puntaje { get; set; }
-        public string Comentarios { get; set; }
         public bool Respondida { get; set; }
     }
 }

@@ -3,6 +3,7 @@
 // makes (see BaseService and its callers), each reply computed from the data and the request.
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using ElnoRa.App.DTOs;
 
 namespace ElnoRa.GymService
 {
@@ -58,21 +59,21 @@ namespace ElnoRa.GymService
                 {
                     c.Id, c.Nombre, c.Apellido, c.TipoDocumentoId, c.NroDocumento, c.CorreoElectronico, c.SexoId, c.FechaNacimiento,
                     c.NombreCompleto, c.Telefono, c.Celular, c.SedeId, c.FechaAlta, c.Foto,
-                    Modulos = datos.Modulos.Where(m => c.ModuloIds.Contains(Datos.Id(m))).Select(m => new { Id = Datos.Id(m), Nombre = (string)m["Nombre"], Imagen = (string)m["Imagen"] }),
+                    Modulos = datos.Modulos.Where(m => c.Modulos.Any(x => x.Id == Datos.Id(m))).Select(m => new { Id = Datos.Id(m), Nombre = (string)m["Nombre"], Imagen = (string)m["Imagen"] }),
                     Reservas = datos.Reservas.Where(r => r.ClienteId == c.Id).Select(r =>
                     {
                         datos.TryOcurrencia(r.ClaseId, out var clase);
                         return new { r.Id, r.ClienteId, r.ClaseId, EstadoReserva = 0, r.FechaReserva, Actividad = datos.Actividad(clase.Clase.ActividadId).Nombre };
                     }),
-                    Abonos = datos.Abonos.Where(a => c.AbonoIds.Contains(a.Id)).Select(a => new
+                    Abonos = datos.Abonos.Where(a => c.Abonos.Any(x => x.Id == a.Id)).Select(a => new
                     {
-                        a.Id, a.Nombre, a.Meses, a.Precio, a.EsPack,
-                        Actividades = a.Actividades.Select(x => datos.Actividad(x.ActividadId)).Select(x => new
+                        a.Id, a.Nombre, a.Meses, a.Precio, EsPack = a.EsPack == true,
+                        Actividades = a.Actividades.Select(x => new { Actividad = datos.Actividad(x.ActividadId), x.Tipo }).Select(x => new
                         {
-                            x.Id, x.Nombre, x.Tipo, x.FechaBaja,
-                            Profesores = datos.Profesores.Where(p => p.ActividadIds.Contains(x.Id)).Select(p => new { p.Id, p.NombreCompleto })
+                            x.Actividad.Id, x.Actividad.Nombre, x.Tipo, x.Actividad.FechaBaja,
+                            Profesores = datos.Profesores.Where(p => p.Actividades.Any(y => y.Id == x.Actividad.Id)).Select(p => new { p.Id, p.NombreCompleto })
                         }),
-                        Sedes = a.SedeIds.Select(datos.Sede)
+                        Sedes = a.Sedes.Select(x => datos.Sede(x.Id))
                     }),
                     Pagos = datos.Pagos.Where(p => p.ClienteId == c.Id).Select(p => new { p.Id, p.FechaPago, p.ProximoVencimiento, p.AbonoId }),
                     TurnosDisponibles = turnos.Sum(t => t.Value),
@@ -110,7 +111,7 @@ namespace ElnoRa.GymService
             app.MapGet("/api/v1/profesor", () => With(() => datos.Profesores.Select(p => new
             {
                 p.Id, p.Nombre, p.Apellido, p.NombreCompleto, p.Foto,
-                Actividades = p.ActividadIds.Select(datos.Actividad).Select(a => new { a.Id, a.Nombre })
+                Actividades = p.Actividades.Select(a => datos.Actividad(a.Id)).Select(a => new { a.Id, a.Nombre })
             })));
             app.MapGet("/api/v1/rutina/gruposmusculares", () => With(() => datos.GruposMusculares));
             app.MapGet("/api/v1/ejercicio", (Guid? id) => With(() => id == null
@@ -151,7 +152,7 @@ namespace ElnoRa.GymService
                 {
                     return Refused("La clase está completa");
                 }
-                var reserva = new Reserva { Id = Guid.NewGuid(), ClienteId = pedida.ClienteId, ClaseId = clase.Id, Fecha = clase.Fecha, FechaReserva = DateTime.Now };
+                var reserva = new Reserva { Id = Guid.NewGuid(), ClienteId = pedida.ClienteId, ClaseId = clase.Id, FechaReserva = DateTime.Now };
                 datos.Reservas.Add(reserva);
                 return reserva;
             }));
