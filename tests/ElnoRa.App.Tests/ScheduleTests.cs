@@ -14,6 +14,16 @@ namespace ElnoRa.App.Tests
     {
         public ScheduleTests(Gym gym) : base(gym) { }
 
+        /// <summary>
+        /// The member's schedule, days from today.
+        /// </summary>
+        string Schedule(string documento, int days)
+        {
+            Start(documento);
+            Do("tap Turnos");
+            return Do("date Fecha=" + Day(days));
+        }
+
         int Bookings(string clienteId)
         {
             using (var cliente = JsonDocument.Parse(gym.Get("api/v1/cliente/xamarin?id=" + clienteId)))
@@ -48,9 +58,7 @@ namespace ElnoRa.App.Tests
         [Fact]
         public void AClassAtABranchOrOfAnActivityOutsideThePlansIsRefused()
         {
-            Start(Martin);
-            Do("tap Turnos");
-            Do("date Fecha=" + Day(1));
+            Schedule(Martin, 1);
 
             Assert.Contains("No tienes acceso a esta sede", Do("tap Sala Sur"));
             Do("tap Ok");
@@ -60,9 +68,7 @@ namespace ElnoRa.App.Tests
         [Fact]
         public void BookingAndCancellingChangeTheScheduleAndTheService()
         {
-            Start(Martin);
-            Do("tap Turnos");
-            Do("date Fecha=" + Day(1));
+            Schedule(Martin, 1);
             Do("tap Pileta");
 
             Assert.Contains("Natación · Sede: Sede Norte - Sala: Pileta · Clase Reservada", Do("tap RESERVAR"));
@@ -76,9 +82,7 @@ namespace ElnoRa.App.Tests
         [Fact]
         public void WithNoTurnsLeftNothingIsPosted()
         {
-            Start(Diego);
-            Do("tap Turnos");
-            Do("date Fecha=" + Day(1));
+            Schedule(Diego, 1);
             Do("tap Sala 1");
 
             Assert.Contains("No tienes más Clases Disponibles para realizar Reservas", Do("tap RESERVAR"));
@@ -88,9 +92,7 @@ namespace ElnoRa.App.Tests
         [Fact]
         public void AServiceRefusalShowsItsMessage()
         {
-            Start(Martin);
-            Do("tap Turnos");
-            Do("date Fecha=" + Day(2));
+            Schedule(Martin, 2);
             Do("tap Pileta");
             // Someone else takes the last place while the member looks at the class.
             using (var clases = JsonDocument.Parse(gym.Get("api/v1/clase?fecha=" + DateTime.Today.AddDays(2).ToString("yyyyMMdd"))))
@@ -106,9 +108,7 @@ namespace ElnoRa.App.Tests
         [Fact]
         public void ABookingInsideItsCancellationTimeStays()
         {
-            Start(Martin);
-            Do("tap Turnos");
-            Do("date Fecha=" + Day(1));
+            Schedule(Martin, 1);
             Do("tap Sala 2");
 
             Assert.Contains("No puedes cancelar está clase ya que estás dentro del tiempo límite", Do("tap ANULAR"));
