@@ -62,7 +62,7 @@ namespace ElnoRa.Phone
             CrossMessaging.Current.PhoneDialer.Dialing += Dialing;
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
             {
-                var dialog = new Dialog { Title = alert.Title, Message = alert.Message };
+                var dialog = new Dialog { Title = alert.Title, Message = alert.Message, Dismiss = () => alert.SetResult(false) };
                 if (alert.Accept != null)
                 {
                     dialog.Buttons.Add(Tuple.Create<string, Action>(alert.Accept, () => alert.SetResult(true)));
@@ -72,7 +72,7 @@ namespace ElnoRa.Phone
             });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) =>
             {
-                var dialog = new Dialog { Title = sheet.Title };
+                var dialog = new Dialog { Title = sheet.Title, Dismiss = () => sheet.SetResult(null) };
                 foreach (var button in new[] { sheet.Destruction }.Concat(sheet.Buttons).Concat(new[] { sheet.Cancel }).Where(b => b != null))
                 {
                     dialog.Buttons.Add(Tuple.Create<string, Action>(button, () => sheet.SetResult(button)));
@@ -80,7 +80,16 @@ namespace ElnoRa.Phone
                 dialogs.Add(dialog);
             });
             loop.Idle = ShowPages;
-            new ElnoRa.App.App();
+            var app = new ElnoRa.App.App();
+            // A new root page starts a new navigation, as the platform's does: the old root's
+            // modal pages go with it.
+            app.PropertyChanging += (sender, e) =>
+            {
+                while (e.PropertyName == nameof(Application.MainPage) && app.MainPage.Navigation.ModalStack.Count > 0)
+                {
+                    app.MainPage.Navigation.PopModalAsync(false);
+                }
+            };
         }
 
         void Dialing(string number) => Log("Llamando a " + number);
@@ -164,7 +173,14 @@ namespace ElnoRa.Phone
         {
             var application = Application.Current;
             var top = Top(application);
-            if (top is MasterDetailPage menu && menu.IsPresented)
+            if (dialogs.Count > 0)
+            {
+                // Back closes an open dialog as a tap outside it would: no button is chosen.
+                var dialog = dialogs[0];
+                dialogs.RemoveAt(0);
+                dialog.Dismiss();
+            }
+            else if (top is MasterDetailPage menu && menu.IsPresented)
             {
                 menu.IsPresented = false;
             }

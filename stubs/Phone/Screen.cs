@@ -233,12 +233,14 @@ namespace ElnoRa.Phone
     }
 
     /// <summary>
-    /// An alert or action sheet on view, with its buttons and what each one answers.
+    /// An alert or action sheet on view, with its buttons and what each one answers, and what it
+    /// answers when it is closed without a choice.
     /// </summary>
     sealed class Dialog
     {
         public string Title;
         public string Message;
         public List<Tuple<string, Action>> Buttons = new List<Tuple<string, Action>>();
+        public Action Dismiss;
     }
 }
