@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ElnoRa.App.DTOs;
 using Xunit;
 
 namespace ElnoRa.App.Tests
@@ -38,6 +39,16 @@ namespace ElnoRa.App.Tests
 
             Assert.Contains("Inhabilitado (rojo)", screen);
             Assert.Contains("Pase Libre (+) · Vence el " + Day(-30) + " (rojo)", screen);
+        }
+
+        [Fact]
+        public void APlanWhoseLatestPaymentHasNoDueDateShowsTheLastDueDate()
+        {
+            gym.Datos.Pagos.Add(new Pago { Id = Guid.NewGuid(), ClienteId = new Guid("c1000000-0000-0000-0000-000000000004"),
+                AbonoId = new Guid("ab000000-0000-0000-0000-000000000004"), FechaPago = DateTime.Today });
+            Start(Diego);
+
+            Assert.Contains("Spinning Mensual (+) · Vence el " + Day(28) + " (verde)", Do("tap carnet.png"));
         }
 
         [Fact]

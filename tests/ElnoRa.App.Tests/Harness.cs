@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using ElnoRa.App.Helpers;
 using ElnoRa.GymService;
 using ElnoRa.Phone;
@@ -41,8 +43,6 @@ namespace ElnoRa.App.Tests
         public HttpClient Http { get; }
 
         public string Get(string path) => Http.GetStringAsync(path).GetAwaiter().GetResult();
-
-        public void Stop() => app.StopAsync().GetAwaiter().GetResult();
 
         public void Dispose() => app.DisposeAsync().AsTask().GetAwaiter().GetResult();
     }
@@ -85,6 +85,18 @@ namespace ElnoRa.App.Tests
         }
 
         protected string Do(string command) => phone.Do(command);
+
+        /// <summary>
+        /// An address where no service answers: a loopback port that nothing listens on.
+        /// </summary>
+        internal static string Down()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return "http://127.0.0.1:" + port + "/";
+        }
 
         /// <summary>
         /// The part of the screen from the first line holding text on.

@@ -1,3 +1,5 @@
+using System;
+using System.Text.Json.Nodes;
 using ElnoRa.App.Helpers;
 using Xunit;
 
@@ -42,7 +44,9 @@ namespace ElnoRa.App.Tests
             Assert.Contains("Tienes que Abonar la Cuota", Do("tap Medidas Corporales"));
 
             Start(Sofia);
-            Do("tap menú");
+            var menu = Do("tap menú");
+            Assert.Contains("(Ir a Encuestas)", Do("tap Mis Turnos"));
+            Assert.Equal(menu, Do("back"));
             Assert.Contains("(Ir a Encuestas)", Do("tap Medidas Corporales"));
             Assert.Contains("== Mis Encuestas ==", Do("tap Ir a Encuestas"));
         }
@@ -50,12 +54,15 @@ namespace ElnoRa.App.Tests
         [Fact]
         public void HomeHasATileForEachBillableSelectableModuleThenTheEncyclopedia()
         {
+            gym.Datos.Modulos.Add(new JsonObject { ["Id"] = Guid.NewGuid(), ["Nombre"] = "Mis Turnos", ["Imagen"] = "turnos.png", ["EsFacturable"] = true, ["EsSeleccionable"] = true });
             var screen = Start(Martin);
 
-            InOrder(screen, "▸ Turnos", "▸ Entrenamiento", "▸ Nutricion", "▸ Dietas", "▸ Clases Grabadas", "▸ Enciclopedia de Ejercicios");
+            InOrder(screen, "▸ Turnos", "▸ Entrenamiento", "▸ Nutricion", "▸ Dietas", "▸ Clases Grabadas", "▸ Mis Turnos", "▸ Enciclopedia de Ejercicios");
             Assert.DoesNotContain("Administracion", screen);
             Assert.DoesNotContain("Progreso", screen);
             Assert.Contains("== Clases Grabadas ==", Do("tap Clases Grabadas"));
+            Do("back");
+            Assert.Contains("== Mis Turnos ==", Do("tap Mis Turnos"));
         }
 
         [Fact]
@@ -66,7 +73,10 @@ namespace ElnoRa.App.Tests
 
             Start(Sofia);
             Do("tap Dietas");
-            Assert.Contains("== Inicio ==", Do("tap Cancelar"));
+            var inicio = Do("tap Cancelar");
+            Assert.Contains("== Inicio ==", inicio);
+            Do("tap Dietas");
+            Assert.Equal(inicio, Do("back"));
 
             Start(Diego);
             Assert.Contains("No tenés este Módulo Activo", Do("tap Nutricion"));

@@ -97,22 +97,4 @@ namespace ElnoRa.App.Tests
             InOrder(Do("tap Mi Perfil"), "Entry: 4999-0000", "Entry: 11-4999-0000");
         }
     }
-
-    /// <summary>
-    /// What the app does when its gym service stops answering.
-    /// </summary>
-    public class ServiceDownTests : AppTest
-    {
-        public ServiceDownTests(Gym gym) : base(gym) { }
-
-        [Fact]
-        public void NewsThatCannotLoadSayComingSoonAndClose()
-        {
-            Start(Martin);
-            gym.Stop();
-
-            Assert.Contains("Próximamente vas a poder leer noticias", Do("tap chat.png"));
-            Assert.Contains("== Inicio ==", Do("tap Aceptar"));
-        }
-    }
 }

@@ -51,53 +51,60 @@ namespace ElnoRa.App
         }
 
         /// <summary>
-        /// Async void so the constructor can start the load without waiting; an exception thrown
-        /// here is not caught by the caller.
+        /// Async void so the constructor can start the load without waiting; a failure is shown
+        /// as an alert.
         /// </summary>
         async void LlenarDatos()
         {
-            //get client from endpoint
-
-            var session = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
-            var response = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + session.Id.ToString());
-
-            var client = Newtonsoft.Json.JsonConvert.DeserializeObject<ClienteXamDto>(response);
-
-            lblFullName1.Text = client.NombreCompleto;
-            lblDocumento.Text = "DNI " + client.NroDocumento.ToString();
-            lblEstado.Text = client.Estado;
-            // Only the exact string "Habilitado" shows green; any other status, including null,
-            // shows red.
-            lblEstado.TextColor = client.Estado == "Habilitado" ? Color.Green : Color.Red;
-
-            if (!string.IsNullOrWhiteSpace(client.Foto))
+            try
             {
-                // Foto is expected as a data URI; only the part after the first comma is decoded,
-                // so a value without a comma throws here.
-                imgAvatar.Source = ImageHelper.ImageFromBase64(client.Foto.Split(',')[1]);
-            }
+                //get client from endpoint
 
-            var lista = new List<AbonoCarnet>();
+                var session = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
+                var response = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + session.Id.ToString());
 
-            foreach (var item in client.Abonos)
-            {
-                // The newest payment for each subscription decides its expiry; subscriptions with
-                // no payment are left off the list.
-                var pagoFinal = client.Pagos.Where(v=> v.AbonoId == item.Id).OrderByDescending(v => v.FechaPago).FirstOrDefault();
+                var client = Newtonsoft.Json.JsonConvert.DeserializeObject<ClienteXamDto>(response);
 
-                if (pagoFinal != null)
+                lblFullName1.Text = client.NombreCompleto;
+                lblDocumento.Text = "DNI " + client.NroDocumento.ToString();
+                lblEstado.Text = client.Estado;
+                // Only the exact string "Habilitado" shows green; any other status, including null,
+                // shows red.
+                lblEstado.TextColor = client.Estado == "Habilitado" ? Color.Green : Color.Red;
+
+                if (!string.IsNullOrWhiteSpace(client.Foto))
                 {
-                    lista.Add(new AbonoCarnet
-                    {
-                        Nombre = item.Nombre + " (+)",
-                        Vencimiento = "Vence el " + pagoFinal.ProximoVencimiento.Value.ToString("dd/MM/yyyy"),
-                        VencColor = pagoFinal.ProximoVencimiento.Value > DateTime.Now ? Color.Green: Color.Red,
-                        Actividades = item.Actividades
-                    });
-                }                
-            }
+                    // Foto is expected as a data URI; only the part after the first comma is decoded,
+                    // so a value without a comma throws here.
+                    imgAvatar.Source = ImageHelper.ImageFromBase64(client.Foto.Split(',')[1]);
+                }
 
-            abonosListView.ItemsSource = lista;
+                var lista = new List<AbonoCarnet>();
+
+                foreach (var item in client.Abonos)
+                {
+                    // The newest payment with a due date for each subscription decides its expiry;
+                    // subscriptions with no such payment are left off the list.
+                    var pagoFinal = client.Pagos.Where(v=> v.AbonoId == item.Id && v.ProximoVencimiento.HasValue).OrderByDescending(v => v.FechaPago).FirstOrDefault();
+
+                    if (pagoFinal != null)
+                    {
+                        lista.Add(new AbonoCarnet
+                        {
+                            Nombre = item.Nombre + " (+)",
+                            Vencimiento = "Vence el " + pagoFinal.ProximoVencimiento.Value.ToString("dd/MM/yyyy"),
+                            VencColor = pagoFinal.ProximoVencimiento.Value > DateTime.Now ? Color.Green: Color.Red,
+                            Actividades = item.Actividades
+                        });
+                    }                
+                }
+
+                abonosListView.ItemsSource = lista;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert(Title, ex.Message, "Aceptar");
+            }
         }
     }
 

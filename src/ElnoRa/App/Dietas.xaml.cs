@@ -49,9 +49,9 @@ namespace ElnoRa.App
                 listView.IsVisible = list.Count() > 0;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                await DisplayAlert(Title, ex.Message, "Aceptar");
             }
             finally
             {

@@ -32,14 +32,22 @@ namespace ElnoRa.App
 
         async void FillGymList()
         {
-            // BASEADDRESS is shared state; it must point at the directory here because a gym
-            // selection repoints it at that gym's service.
-            BaseService.BASEADDRESS = BaseService.DIRECTORYADDRESS;
-            var get = await BaseService.GetAsync("v1/gym", "", true);
-            var gyms = JsonConvert.DeserializeObject<List<GymViewModel>>(get);
-            this.gyms = gyms;
-            // The full list is kept in gyms unsorted; only the displayed copy is ordered by name.
-            listView.ItemsSource = gyms.OrderBy(v => v.Nombre).ToList();
+            try
+            {
+                // BASEADDRESS is shared state; it must point at the directory here because a gym
+                // selection repoints it at that gym's service.
+                BaseService.BASEADDRESS = BaseService.DIRECTORYADDRESS;
+                var get = await BaseService.GetAsync("v1/gym", "", true);
+                var gyms = JsonConvert.DeserializeObject<List<GymViewModel>>(get);
+                this.gyms = gyms;
+                // The full list is kept in gyms unsorted; only the displayed copy is ordered by
+                // name.
+                listView.ItemsSource = gyms.OrderBy(v => v.Nombre).ToList();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error!!", ex.Message, "OK");
+            }
         }
 
         void SearchGym_TextChanged(object sender, TextChangedEventArgs e)
@@ -50,8 +58,9 @@ namespace ElnoRa.App
                 listView.ItemsSource = null;
                 return;
             }
-            // One or two characters leave the current results in place; filtering starts at three.
-            if (searchGym.Text.Length <= 2)
+            // One or two characters leave the current results in place; filtering starts at three,
+            // once the gym list has loaded.
+            if (searchGym.Text.Length <= 2 || gyms == null)
                 return;
             var src = gyms.Where(v => v.Nombre.ToLower().Contains(searchGym.Text.ToLower()) || string.IsNullOrWhiteSpace(searchGym.Text)).OrderBy(v => v.Nombre).ToList();
             // Resetting to null before assigning forces the ListView to redraw the new results.

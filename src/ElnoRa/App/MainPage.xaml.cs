@@ -47,7 +47,9 @@ public partial class MainPage : MasterDetailPage
 
         private async void GetData()
         {
-            string color = await BaseService.GetAsync("/images/color.txt", "", false, "");
+            try
+            {
+                string color = await BaseService.GetAsync("/images/color.txt", "", false, "");
            
                 App.Parameters = new GymParamViewModel();
                 // The server text is expected as two hex colours separated by a comma, for example
@@ -59,7 +61,12 @@ public partial class MainPage : MasterDetailPage
                 Application.Current.Resources["PrimaryDark"] = Color.FromHex(App.Parameters.Color2);
 
                 Application.Current.Resources["Accent"] = Color.FromHex(App.Parameters.Color1);
-
+            }
+            catch
+            {
+                // Without the gym's colours the app keeps the ones it has; the pages report a
+                // service that does not answer.
+            }
         }
 
 
@@ -87,6 +94,10 @@ public partial class MainPage : MasterDetailPage
 
 
             var usuario = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
+            // Until the main page has loaded the member (it says so when it cannot), there is
+            // nothing to check an entry against.
+            if (usuario == null)
+                return;
 
             try
 
@@ -114,19 +125,28 @@ public partial class MainPage : MasterDetailPage
                 return;
             }
 
-            var encuestas = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id, false, "");
-
-            // Any unanswered survey blocks every module, including ones with no module check,
-            // until the member answers it. Both buttons return without changing Detail.
-            if (JsonConvert.DeserializeObject<List<EncuestaXamarin>>(encuestas).Any())
+            try
             {
-                var respuesta = await DisplayActionSheet(Title, "Tenes Encuestas Sin Responder", "Cancelar", "Ir a Encuestas");
-                if (!respuesta.Equals("Cancelar"))
+                var encuestas = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id, false, "");
+
+                // Any unanswered survey blocks every module, including ones with no module check,
+                // until the member answers it. Both buttons, and closing the sheet, return without
+                // changing Detail.
+                if (JsonConvert.DeserializeObject<List<EncuestaXamarin>>(encuestas).Any())
                 {
+                    var respuesta = await DisplayActionSheet(Title, "Tenes Encuestas Sin Responder", "Cancelar", "Ir a Encuestas");
+                    if (respuesta != null && !respuesta.Equals("Cancelar"))
+                    {
 
-                    await Navigation.PushModalAsync(new EncuestasPage());
+                        await Navigation.PushModalAsync(new EncuestasPage());
 
+                    }
+                    return;
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert(Title, ex.Message, "Aceptar");
                 return;
             }
 

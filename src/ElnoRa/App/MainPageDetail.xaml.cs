@@ -268,25 +268,32 @@ namespace ElnoRa.App
 				return;
 			}
 
-			//Si tiene encuestas sin responder lo obligamos a responderlas
-			var respEncuestas = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id.ToString(), false);
-			var encuestas = JsonConvert.DeserializeObject<List<EncuestaXamarin>>(respEncuestas);
-			if (encuestas.Any()) {
-				string action = await DisplayActionSheet(this.Title, "Tenes Encuestas Sin Responder", "Cancelar", new string[] { "Ir a Encuestas" });
-				// The cancel button returns "Cancelar"; any other result, including a dismissal
-				// that yields null, reaches Equals, and a null result would throw there.
-				if (!action.Equals("Cancelar")){
-					await Navigation.PushModalAsync(new EncuestasPage());
-				}
+			try
+			{
+				//Si tiene encuestas sin responder lo obligamos a responderlas
+				var respEncuestas = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id.ToString(), false);
+				var encuestas = JsonConvert.DeserializeObject<List<EncuestaXamarin>>(respEncuestas);
+				if (encuestas.Any()) {
+					string action = await DisplayActionSheet(this.Title, "Tenes Encuestas Sin Responder", "Cancelar", new string[] { "Ir a Encuestas" });
+					// "Cancelar" and a dismissal, which yields null, stay here; any other button
+					// opens the surveys.
+					if (action != null && !action.Equals("Cancelar")){
+						await Navigation.PushModalAsync(new EncuestasPage());
+					}
 					// Any pending survey stops navigation to the tapped module, whether or not the
 					// user chose to answer.
 					return;
-            }
+				}
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert(this.Title, ex.Message, "Aceptar");
+				return;
+			}
 
 			// ClassId holds the module's Nombre, so routing depends on server names matching these
-			// literals exactly; "Turnos" alone uses Contains, so any name containing it (including
-			// "Mis Turnos") takes this branch first.
-			if (taped.ClassId.Contains("Turnos"))
+			// literals exactly.
+			if (taped.ClassId == "Turnos")
 			{
 				// SingleOrDefault throws if the client has two modules with this name, so this
 				// check assumes names are unique.

@@ -114,36 +114,44 @@ namespace ElnoRa.App
             ListView = listView;
 
             // Not awaited: the constructor returns at once and the avatar and name fill in
-            // whenever both requests finish. Any exception from this async void method is not
-            // caught here.
+            // whenever both requests finish. If they fail, the menu keeps its default avatar and
+            // no name; the main page reports the failed load.
             LlenarDatos();
         }
         async private void LlenarDatos()
         {
-            var queryparams = $"tipoDocumento={"55436be1-3dd6-e711-bf48-340286300989".ToUpper()}&numeroDocumento={Settings.NumeroDocumentoSettings}";
+            try
+            {
+                var queryparams = $"tipoDocumento={"55436be1-3dd6-e711-bf48-340286300989".ToUpper()}&numeroDocumento={Settings.NumeroDocumentoSettings}";
 
-            var json = await BaseService.GetAsync("api/v1/persona/xamarin", queryparams);
+                var json = await BaseService.GetAsync("api/v1/persona/xamarin", queryparams);
 
-            // Both requests must finish in order, because the cliente lookup needs the Id from the
-            // persona response.
-            var _persona = JsonConvert.DeserializeObject<PersonaXamDto>(json);
+                // Both requests must finish in order, because the cliente lookup needs the Id from
+                // the persona response.
+                var _persona = JsonConvert.DeserializeObject<PersonaXamDto>(json);
 
 
-           queryparams = $"id=" + _persona.Id.ToString();
+               queryparams = $"id=" + _persona.Id.ToString();
           
-            json = await BaseService.GetAsync("api/v1/cliente/xamarin", queryparams);
-            var _persona1 = JsonConvert.DeserializeObject<ClienteXamDto>(json);
-            // The photo arrives as base64, possibly with a PNG or JPEG data URI prefix; both
-            // prefixes are stripped before decoding. Without a photo, the default usuario.png from
-            // the XAML stays.
-            if (!string.IsNullOrWhiteSpace(_persona1.Foto)) {
-                imgAvatar.Source = ImageHelper
-                    .ImageFromBase64(_persona1.Foto.Replace("data:image/png;base64,", "")
-                        .Replace("data:image/jpeg;base64,", ""));
+                json = await BaseService.GetAsync("api/v1/cliente/xamarin", queryparams);
+                var _persona1 = JsonConvert.DeserializeObject<ClienteXamDto>(json);
+                // The photo arrives as base64, possibly with a PNG or JPEG data URI prefix; both
+                // prefixes are stripped before decoding. Without a photo, the default usuario.png
+                // from the XAML stays.
+                if (!string.IsNullOrWhiteSpace(_persona1.Foto)) {
+                    imgAvatar.Source = ImageHelper
+                        .ImageFromBase64(_persona1.Foto.Replace("data:image/png;base64,", "")
+                            .Replace("data:image/jpeg;base64,", ""));
+                }
+                // The full name is saved to Settings before it is shown, so other pages can read
+                // it.
+                Settings.FullNameSettings = _persona1.NombreCompleto;
+                lblFullName.Text = Settings.FullNameSettings;
             }
-            // The full name is saved to Settings before it is shown, so other pages can read it.
-            Settings.FullNameSettings = _persona1.NombreCompleto;
-            lblFullName.Text = Settings.FullNameSettings;
+            catch (Exception)
+            {
+                // The main page reports a service that does not answer.
+            }
         }
     }
 }

@@ -57,9 +57,9 @@ namespace ElnoRa.App
                 lblNoRows.IsVisible = listado.Count() == 0;
                 listView.IsVisible = listado.Count() > 0;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                await DisplayAlert(Title, ex.Message, "Aceptar");
             }
             finally
             {

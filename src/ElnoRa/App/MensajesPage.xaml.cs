@@ -41,10 +41,11 @@ namespace ElnoRa.App
                 }
                 catch (Exception ex)
                 {
-                    string error = ex.Message;
+                    // The message is not shown as sent, and its text stays in the box to try again.
+                    await DisplayAlert(Title, ex.Message, "Aceptar");
+                    return;
                 }
-                // This message is shown whatever the post's outcome. Leido is true so it never
-                // counts as unread.
+                // Leido is true so the sent message never counts as unread.
                 var mensaje = new MensajeModelo { EmailFrom = cliente.NombreCompleto, EmailTo = nombreCompleto, Mensaje = txtMensaje.Text, Fecha = fecha, BackgroundColor = Color.LightBlue, TextColor = Color.White, HorizontalOptions = LayoutOptions.EndAndExpand, Leido = true };
                 lista.Add(mensaje);
                 // The List raises no change notifications, so clearing ItemsSource first makes the

@@ -157,10 +157,11 @@ namespace ElnoRa.App
                     }
                 catch (Exception ex)
                     {
-                    var val = ex.Message;
+                    // A failed delete keeps the booking: the page stays and says why.
+                    await DisplayAlert(this.Title, ex.Message, "Aceptar");
+                    return;
                     }
-                // This runs whether or not the delete succeeded, because the inner catch above
-                // lets execution fall through to it.
+                // Reached only once the delete has succeeded.
                 this.clase.Estado = string.Empty;
                 await Navigation.PopModalAsync();
                 }

@@ -62,8 +62,13 @@ namespace ElnoRa.App.Services
                 }
                 catch (Exception exc)
                 {
-                    // A failure that left no body, network errors included, is reported with this
-                    // fixed booking-expiry message; otherwise the body is the message.
+                    // With no answer (a network error or a timeout) the failure itself goes on.
+                    // An answer that refused with no body is reported with this fixed
+                    // booking-expiry message; otherwise the body is the message.
+                    if (httpResponse == null)
+                    {
+                        throw;
+                    }
                     if (string.IsNullOrWhiteSpace(result))
                     {
                         throw new Exception("No puedes reservar turnos despues de tu fecha de vencimiento");
