@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ElnoRa.App.Tests
@@ -14,6 +15,8 @@ namespace ElnoRa.App.Tests
         [Fact]
         public void RoutineShowsTheDaysExercisesTheirSetsAndDetails()
         {
+            // Sentadilla has no superset number: it is a single exercise all the same.
+            gym.Datos.Rutinas[0]["Ejercicios"][1]["SuperSerie"] = null;
             Start(Martin);
             var rutinas = Do("tap Entrenamiento");
             InOrder(rutinas, "Rutina Hipertrofia · Vence el " + Day(20), "Rutina Inicial · Vencio el " + Day(-30));
@@ -22,7 +25,9 @@ namespace ElnoRa.App.Tests
             Assert.Contains("Hidratate entre series.", Do("tap Ver Observaciones"));
             Do("tap Aceptar");
 
-            InOrder(Do("tap LU"), "Press de banca", "Sentadilla", "Plancha", "Super Serie");
+            var lunes = Do("tap LU");
+            InOrder(lunes, "Press de banca", "Sentadilla", "Plancha", "Super Serie");
+            Assert.Single(Regex.Matches(lunes, "Super Serie"));
             var martes = Do("tap MA");
             InOrder(martes, "Press de banca", "Plancha", "Super Serie");
             Assert.DoesNotContain("Sentadilla", martes);
@@ -103,7 +108,7 @@ namespace ElnoRa.App.Tests
             var imc = 76m / (1.75m * 1.75m);
             var edad = DateTime.Now.Subtract(new DateTime(1990, 5, 10)).Days / 365;
             InOrder(medida, "Medidas tomadas el dia " + Day(-2), "Peso: 76 kg", "Altura: 175 cm", "IMC: " + imc.ToString("N2"), "(Normal)",
-                "Metabolismo Basal: " + (760m + 1137.5m - 5 * edad - 5 - 1).ToString("N2"), "Cintura: 86 cm", "Cuello: 39 cm", "Cadera: 98 cm",
+                "Metabolismo Basal: " + (760m + 1137.5m - 5 * edad + 5).ToString("N2"), "Cintura: 86 cm", "Cuello: 39 cm", "Cadera: 98 cm",
                 "Indice Grasa Corporal: " + (1.2m * imc + 0.23m * edad - 10.8m - 5.4m).ToString("N2") + "%", "Observaciones: Buen avance");
         }
 

@@ -451,10 +451,11 @@ namespace ElnoRa.App
             {
                 if (dia == DayOfWeek.Monday)
                 {
-                    // Rows with SuperSerie 0 are single exercises. Entries whose exercise has no
-                    // link are left out on every day. new Uri throws on a link it cannot parse,
-                    // and that exception reaches the caller's catch, which shows it as an alert.
-                    listView.ItemsSource = rutina.Ejercicios.Where(v => v.SuperSerie == 0 && v.Lunes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
+                    // Rows with SuperSerie 0, or none, are single exercises. Entries whose exercise
+                    // has no link are left out on every day. new Uri throws on a link it cannot
+                    // parse, and that exception reaches the caller's catch, which shows it as an
+                    // alert.
+                    listView.ItemsSource = rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) == 0 && v.Lunes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
                     {
                         // Series and Repeticiones are shown as "label: count". For example, a
                         // label of Series and a count of 4 gives "Series: 4".
@@ -475,7 +476,7 @@ namespace ElnoRa.App
                             Orden = v.Orden
                         };
                     })
-                    .Union(rutina.Ejercicios.Where(v => v.SuperSerie != 0 && v.Lunes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
+                    .Union(rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) != 0 && v.Lunes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
                     {
                         // Each superset number becomes a single row that stands for all of its
                         // exercises. EjercicioId keeps its default, so selection finds the members
@@ -494,7 +495,7 @@ namespace ElnoRa.App
                 // the same as an else-if chain.
                 if (dia == DayOfWeek.Tuesday)
                 {
-                    listView.ItemsSource = rutina.Ejercicios.Where(v => v.SuperSerie == 0 && v.Martes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
+                    listView.ItemsSource = rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) == 0 && v.Martes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -513,7 +514,7 @@ namespace ElnoRa.App
                             Orden = v.Orden
                         };
                     })
-                    .Union(rutina.Ejercicios.Where(v => v.SuperSerie != 0 && v.Martes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
+                    .Union(rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) != 0 && v.Martes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -526,7 +527,7 @@ namespace ElnoRa.App
                 }
                 if (dia == DayOfWeek.Wednesday)
                 {
-                    listView.ItemsSource = rutina.Ejercicios.Where(v => v.SuperSerie == 0 && v.Miercoles && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
+                    listView.ItemsSource = rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) == 0 && v.Miercoles && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -545,7 +546,7 @@ namespace ElnoRa.App
                             Orden = v.Orden
                         };
                     })
-                    .Union(rutina.Ejercicios.Where(v => v.SuperSerie != 0 && v.Miercoles && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
+                    .Union(rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) != 0 && v.Miercoles && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -558,7 +559,7 @@ namespace ElnoRa.App
                 }
                 if (dia == DayOfWeek.Thursday)
                 {
-                    listView.ItemsSource = rutina.Ejercicios.Where(v => v.SuperSerie == 0 && v.Jueves && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
+                    listView.ItemsSource = rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) == 0 && v.Jueves && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -577,7 +578,7 @@ namespace ElnoRa.App
                             Orden = v.Orden
                         };
                     })
-                    .Union(rutina.Ejercicios.Where(v => v.SuperSerie != 0 && v.Jueves && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
+                    .Union(rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) != 0 && v.Jueves && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -590,7 +591,7 @@ namespace ElnoRa.App
                 }
                 if (dia == DayOfWeek.Friday)
                 {
-                    listView.ItemsSource = rutina.Ejercicios.Where(v => v.SuperSerie == 0 && v.Viernes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
+                    listView.ItemsSource = rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) == 0 && v.Viernes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -609,7 +610,7 @@ namespace ElnoRa.App
                             Orden = v.Orden
                         };
                     })
-                    .Union(rutina.Ejercicios.Where(v => v.SuperSerie != 0 && v.Viernes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
+                    .Union(rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) != 0 && v.Viernes && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -622,7 +623,7 @@ namespace ElnoRa.App
                 }
                 if (dia == DayOfWeek.Saturday)
                 {
-                    listView.ItemsSource = rutina.Ejercicios.Where(v => v.SuperSerie == 0 && v.Sabado && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
+                    listView.ItemsSource = rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) == 0 && v.Sabado && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -641,7 +642,7 @@ namespace ElnoRa.App
                             Orden = v.Orden
                         };
                     })
-                    .Union(rutina.Ejercicios.Where(v => v.SuperSerie != 0 && v.Sabado && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
+                    .Union(rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) != 0 && v.Sabado && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -654,7 +655,7 @@ namespace ElnoRa.App
                 }
                 if (dia == DayOfWeek.Sunday)
                 {
-                    listView.ItemsSource = rutina.Ejercicios.Where(v => v.SuperSerie == 0 && v.Domingo && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
+                    listView.ItemsSource = rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) == 0 && v.Domingo && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).Select(v =>
                     {
                         return new EjercicioData
                         {
@@ -673,7 +674,7 @@ namespace ElnoRa.App
                             Orden = v.Orden
                         };
                     })
-                    .Union(rutina.Ejercicios.Where(v => v.SuperSerie != 0 && v.Domingo && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
+                    .Union(rutina.Ejercicios.Where(v => (v.SuperSerie ?? 0) != 0 && v.Domingo && !string.IsNullOrWhiteSpace(v.Ejercicio.Link)).GroupBy(v => v.SuperSerie).Select(v =>
                     {
                         return new EjercicioData
                         {

@@ -67,11 +67,10 @@ namespace ElnoRa.App
 			// Age counts whole 365-day periods since FechaNacimiento.
 			int edad = DateTime.Now.Subtract(cliente.FechaNacimiento).Days / 365;
 
-			// The subtracted term is 5 or 161 depending on sexo, and a further 1 is taken off in
-			// both cases.
+			// The last term adds 5 or takes off 161 depending on sexo.
 			var MB = 10 * medida.Peso +
 			   Convert.ToDecimal(6.5) * medida.Altura -
-			   5 * edad - (sexo ? 5 : 161) - 1;
+			   5 * edad + (sexo ? 5 : -161);
 
 			this.lblMB.Text = "Metabolismo Basal: " + MB.ToString("N2");
 
