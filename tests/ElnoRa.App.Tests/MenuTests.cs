@@ -90,6 +90,8 @@ namespace ElnoRa.App.Tests
             Start(Martin);
 
             Assert.Contains("== NoConnectPage ==", Do("network off"));
+            // Back opens the main page anew, which is still offline.
+            Assert.Contains("== NoConnectPage ==", Do("back"));
             Assert.Contains("== Inicio ==", Do("network on"));
         }
     }

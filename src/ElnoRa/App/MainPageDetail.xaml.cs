@@ -47,9 +47,9 @@ namespace ElnoRa.App
 			{
 				Navigation.PushModalAsync(new NoConnectPage());
 			}
-			else
+			else if (Navigation.ModalStack.LastOrDefault() is NoConnectPage)
 			{
-				// Pops the top modal on any reconnect, even when no NoConnectPage was pushed.
+				// Only the offline page is taken down; any other modal page stays.
 				Navigation.PopModalAsync(true);
 			}
 		}

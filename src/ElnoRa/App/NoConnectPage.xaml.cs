@@ -26,9 +26,9 @@ namespace ElnoRa.App
 
         void Tap_Tapped(object sender, EventArgs e)
         {
-            if (!CrossConnectivity.Current.IsConnected)
+            if (CrossConnectivity.Current.IsConnected)
             {
-                Navigation.PopAsync();
+                Navigation.PopModalAsync();
             }
         }
 
@@ -39,9 +39,12 @@ namespace ElnoRa.App
         {
             //Si es la última página, abre el MainPage
             if (Navigation.NavigationStack.Count <= 1)
+            {
                 Application.Current.MainPage = new MainPage();
-            // Returning false lets the platform finish its usual back handling, so the new
-            // MainPage set above is shown without the back press being swallowed.
+                // The back press is used up here, so the platform does not go on to close the
+                // app instead of showing the new MainPage.
+                return true;
+            }
             return false;
         }
 
