@@ -52,6 +52,9 @@ namespace ElnoRa.App {
                 cliente.Telefono = txtTelefono.Text;
                 cliente.Celular = txtCelu.Text;
                 await BaseService.PutAsync("api/v1/cliente", JsonConvert.SerializeObject(cliente), false);
+                // The session copy shows the saved phones when the page opens again.
+                clienteSesion.Telefono = cliente.Telefono;
+                clienteSesion.Celular = cliente.Celular;
                 DependencyService.Get<IToast>().Long("Los datos se guardaron correctamente");
             } catch (Exception ex) {
                 await DisplayAlert("", ex.Message, "Aceptar");
