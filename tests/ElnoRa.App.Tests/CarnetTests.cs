@@ -6,7 +6,7 @@ using Xunit;
 namespace ElnoRa.App.Tests
 {
     /// <summary>
-    /// J7 carnet, J8 payments, J9 my bookings.
+    /// The carnet, the payment history and my bookings.
     /// </summary>
     public class CarnetTests : AppTest
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace ElnoRa.App.Tests
 {
     /// <summary>
-    /// J4 side menu, J5 home tiles, J6 no connection, and the gates before a module opens.
+    /// The side menu, the home tiles, losing the connection, and the gates before a module opens.
     /// </summary>
     public class MenuTests : AppTest
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace ElnoRa.App.Tests
 {
     /// <summary>
-    /// J10 schedule, J11 book and cancel, and the checks they rest on.
+    /// The class schedule, booking and cancelling, and the checks they rest on.
     /// </summary>
     public class ScheduleTests : AppTest
     {

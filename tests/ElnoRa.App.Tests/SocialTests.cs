@@ -6,7 +6,7 @@ using Xunit;
 namespace ElnoRa.App.Tests
 {
     /// <summary>
-    /// J17 surveys, J18 news, J19 teachers and messages, J20 branches, J21 my profile.
+    /// Surveys, news, teachers and messages, branches, and my profile.
     /// </summary>
     public class SocialTests : AppTest
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace ElnoRa.App.Tests
 {
     /// <summary>
-    /// J1 start, J2 choose gym, J3 sign in.
+    /// Starting the app, choosing the gym and signing in.
     /// </summary>
     public class StartTests : AppTest
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace ElnoRa.App.Tests
 {
     /// <summary>
-    /// J12 routines, J13 encyclopedia, J14 diets, J15 recorded classes, J16 measurements.
+    /// Routines, the exercise encyclopedia, diets, recorded classes and body measurements.
     /// </summary>
     public class TrainingTests : AppTest
     {
