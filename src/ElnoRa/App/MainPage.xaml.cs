@@ -233,7 +233,7 @@ public partial class MainPage : MasterDetailPage
                 }
 
                 ((Page)Activator.CreateInstance(item.TargetType)).Title = item.Title;
-                Detail = new NavigationPage(new Turnos1Page());
+                Detail = new NavigationPage(new TurnosPage());
 
 
             }

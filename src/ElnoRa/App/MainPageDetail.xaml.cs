@@ -303,7 +303,7 @@ namespace ElnoRa.App
 					return;
 				}
 
-				await Navigation.PushAsync(new Turnos1Page());
+				await Navigation.PushAsync(new TurnosPage());
 			}
 			else if (taped.ClassId == "Entrenamiento")
 			{

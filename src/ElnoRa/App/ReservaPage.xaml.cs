@@ -11,7 +11,7 @@ using Xamarin.Forms.Xaml;
 namespace ElnoRa.App
     {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class Turno1Page : ContentPage
+    public partial class ReservaPage : ContentPage
         {
         IList<Sede> sedeList = new List<Sede>();
         IList<Actividad> actividadList = new List<Actividad>();
@@ -19,7 +19,7 @@ namespace ElnoRa.App
         string turnosDisponiblesLeyenda = string.Empty;
         DateTime fecha;
         
-        public Turno1Page ()
+        public ReservaPage ()
             {
             InitializeComponent ();
             // Caching is disabled here and in the next line, so the animation is fetched from the
@@ -35,7 +35,7 @@ namespace ElnoRa.App
             this.BindingContext = this;
             }
 
-        public Turno1Page(ActividadData entidad, DateTime fecha)
+        public ReservaPage(ActividadData entidad, DateTime fecha)
             {
             InitializeComponent();
             btnReservado.Clicked += BtnReservado_Clicked;

@@ -12,10 +12,10 @@ using Xamarin.Forms;
 
 namespace ElnoRa.App
 {
-    public partial class Turnos1Page : ContentPage
+    public partial class TurnosPage : ContentPage
     {
         private ClienteXamDto cliente;
-        public static Turnos1Page myTurnosPage { get; set; }
+        public static TurnosPage myTurnosPage { get; set; }
 
         private IList<ActividadData> lista = new List<ActividadData>();
         private IList<ActividadData> lista1 = new List<ActividadData>();
@@ -28,7 +28,7 @@ namespace ElnoRa.App
 
         private bool ejecutando = false;
 
-        public Turnos1Page()
+        public TurnosPage()
         {
             InitializeComponent();
 
@@ -92,7 +92,7 @@ namespace ElnoRa.App
                 }
                 else
                 {
-                    await Navigation.PushModalAsync(new Turno1Page(e.SelectedItem as ActividadData, this.SelectedDate));
+                    await Navigation.PushModalAsync(new ReservaPage(e.SelectedItem as ActividadData, this.SelectedDate));
                 }
             }
         }
