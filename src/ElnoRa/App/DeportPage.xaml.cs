@@ -93,7 +93,7 @@ namespace ElnoRa.App
                     FontAttributes = FontAttributes.Bold,
                     HorizontalTextAlignment = TextAlignment.Center,
                     HorizontalOptions = LayoutOptions.Center
-                }, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                }, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
 
                 stack.Children.Add(absoluto);
@@ -114,7 +114,7 @@ namespace ElnoRa.App
                 tap.GestureRecognizers.Add(t);
 
                 // The observations link sits below the centred title, at 70% of the header height.
-                absoluto.Children.Add(tap, new Rectangle(0.5, 0.7, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                absoluto.Children.Add(tap, new Rectangle(0.5, 0.7, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                 stack.Children.Add(absoluto);
 
@@ -374,7 +374,7 @@ namespace ElnoRa.App
                     HorizontalOptions = LayoutOptions.Center
                 };
 
-                absoluto.Children.Add(textFila, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                absoluto.Children.Add(textFila, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
 
                 stack.Children.Add(absoluto);
@@ -393,7 +393,7 @@ namespace ElnoRa.App
                 t.Tapped += MyTap_Tapped;
                 tap.GestureRecognizers.Add(t);
 
-                absoluto.Children.Add(tap, new Rectangle(0.5, 0.7, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                absoluto.Children.Add(tap, new Rectangle(0.5, 0.7, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                 stack.Children.Add(absoluto);
 

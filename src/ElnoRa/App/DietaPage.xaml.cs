@@ -11,7 +11,7 @@ namespace ElnoRa.App
         {
             InitializeComponent();
             // The close button is shown only on iOS, and pops this page off the navigation stack.
-            VolverButton.IsVisible = Device.RuntimePlatform.Equals("iOS");
+            VolverButton.IsVisible = Device.RuntimePlatform.Equals(Device.iOS);
             VolverButton.Clicked += async (sender, e) => await Navigation.PopAsync();
             lblTitulo.Text = dieta.Nombre;
             gif.Source = dieta.CuerpoHtml;

@@ -88,7 +88,7 @@ namespace ElnoRa.App
                 img.CachingEnabled = false;
 
                 // Fixed 300 high: the image fills the whole AbsoluteLayout through proportional
-                // bounds (0.5,0.5,1,1 with All), while the label uses autosize (-1,-1) and is only
+                // bounds (0.5,0.5,1,1 with All), while the label uses AutoSize and is only
                 // centred by position.
                 var s_img = new StackLayout
                 {
@@ -125,7 +125,7 @@ namespace ElnoRa.App
                                         HorizontalTextAlignment = TextAlignment.Center,
                                         HorizontalOptions = LayoutOptions.Center
                                     },
-                                        new Rectangle(0.5, 0.5, -1, -1),
+                                        new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize),
                                         AbsoluteLayoutFlags.PositionProportional
                                     }
                                 }

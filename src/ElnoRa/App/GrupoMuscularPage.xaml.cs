@@ -57,7 +57,7 @@ namespace ElnoRa.App
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HeightRequest = 300,
                     ClassId = "Enciclopedia",
-                    Padding = 0d,
+                    Padding = 0,
                     Spacing = 0,
                     Children =
                     {

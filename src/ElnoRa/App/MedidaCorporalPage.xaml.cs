@@ -83,7 +83,7 @@ namespace ElnoRa.App
 			this.lblObs.Text = "Observaciones: " + medida.Observaciones;
 
 			// The close button is shown only on iOS.
-			this.VolverButton.IsVisible = Device.RuntimePlatform.Equals("iOS");
+			this.VolverButton.IsVisible = Device.RuntimePlatform.Equals(Device.iOS);
 			this.VolverButton.Clicked += async (sender, e) =>
 			{
 				await this.Navigation.PopAsync();

@@ -106,7 +106,7 @@ namespace ElnoRa.App
                                 HorizontalTextAlignment = TextAlignment.Center,
                                 HorizontalOptions = LayoutOptions.Center
                             },
-                            new Rectangle(0.5, 0.5, -1.0, -1.0),
+                            new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize),
                             AbsoluteLayoutFlags.PositionProportional
                         }
                     }

@@ -12,7 +12,7 @@ namespace ElnoRa.App
 
             // Other platforms close the page with their own back control, so the button appears
             // only on iOS.
-            VolverButton.IsVisible = Device.RuntimePlatform.Equals("iOS"); //Pone sólo visible para el iOS
+            VolverButton.IsVisible = Device.RuntimePlatform.Equals(Device.iOS); //Pone sólo visible para el iOS
             VolverButton.Clicked += async (sender, e) =>
             {
                 // PopModalAsync expects this page to have been pushed modally.

@@ -20,7 +20,7 @@ namespace ElnoRa.App
         {
             InitializeComponent();
             // The close button only shows on iOS.
-            VolverButton.IsVisible = (Device.RuntimePlatform.Equals("iOS"));
+            VolverButton.IsVisible = Device.RuntimePlatform.Equals(Device.iOS);
 
             VolverButton.Clicked += async (sender, e) =>
             {

@@ -19,7 +19,7 @@ namespace ElnoRa.App
             btnCerrar.Clicked += BtnCerrar_Clicked;
             // The close button shows only on iOS. It pops a modal, so the page is expected to be
             // pushed modally there.
-            btnCerrar.IsVisible = Device.RuntimePlatform.Equals("iOS");
+            btnCerrar.IsVisible = Device.RuntimePlatform.Equals(Device.iOS);
             // The page is its own binding context so the overlay can bind to IsBusy.
             BindingContext = this;
         }
