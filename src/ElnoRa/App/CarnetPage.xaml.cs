@@ -65,7 +65,7 @@ namespace ElnoRa.App
 
                 var client = Newtonsoft.Json.JsonConvert.DeserializeObject<ClienteXamDto>(response);
 
-                lblFullName1.Text = client.NombreCompleto;
+                lblFullName.Text = client.NombreCompleto;
                 lblDocumento.Text = "DNI " + client.NroDocumento.ToString();
                 lblEstado.Text = client.Estado;
                 // Only the exact string "Habilitado" shows green; any other status, including null,

@@ -28,7 +28,7 @@ namespace ElnoRa.App
             // Only iOS shows a close button; other platforms are expected to leave the modal with
             // the hardware back button.
             btnCerrar.IsVisible = Device.RuntimePlatform.Equals(Device.iOS);
-            btnNavegar.Clicked += this.btnNavegar_Clicked;
+            btnNavegar.Clicked += this.BtnNavegar_Clicked;
 
             // The page is its own binding context so the overlay's IsBusy binding reads the page's
             // IsBusy.
@@ -70,7 +70,7 @@ namespace ElnoRa.App
                         <body>
                         <iframe class='youtube-player' src='" + data.LinkString + @"' frameborder='0'></iframe></body></html>";
 
-                gif.Source = html;
+                webView.Source = html;
 
             } else {
                 var html = new HtmlWebViewSource();
@@ -100,7 +100,7 @@ namespace ElnoRa.App
                                 </html>";
 
                 html.Html = html.Html.Replace("{link}", data.LinkString);
-                gif.Source = html;
+                webView.Source = html;
             }
 
 
@@ -112,7 +112,7 @@ namespace ElnoRa.App
             await Navigation.PopModalAsync();
         }
 
-        private async void btnNavegar_Clicked(object sender, System.EventArgs e)
+        private async void BtnNavegar_Clicked(object sender, System.EventArgs e)
         {
             string ejercicioId = data.EjercicioId.ToString();
             await Navigation.PushModalAsync(new VideoPage(ejercicioId));

@@ -135,7 +135,7 @@ namespace ElnoRa.App
         {
             // Each day label gets the same recognizer instance.
             TapGestureRecognizer gestureDay = new TapGestureRecognizer();
-            gestureDay.Tapped += MyTap_Tapped1;
+            gestureDay.Tapped += Dia_Tapped;
             labelLU.GestureRecognizers.Add(gestureDay);
             labelMA.GestureRecognizers.Add(gestureDay);
             labelMI.GestureRecognizers.Add(gestureDay);
@@ -150,7 +150,7 @@ namespace ElnoRa.App
         /// tapped. The labels' text is padded with spaces, so it is trimmed before it is compared
         /// with the day codes.
         /// </summary>
-        async void MyTap_Tapped1(object sender, EventArgs e)
+        async void Dia_Tapped(object sender, EventArgs e)
         {
             try
             {

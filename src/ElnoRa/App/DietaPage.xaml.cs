@@ -14,7 +14,7 @@ namespace ElnoRa.App
             VolverButton.IsVisible = Device.RuntimePlatform.Equals(Device.iOS);
             VolverButton.Clicked += async (sender, e) => await Navigation.PopAsync();
             lblTitulo.Text = dieta.Nombre;
-            gif.Source = dieta.CuerpoHtml;
+            webView.Source = dieta.CuerpoHtml;
         }
     }
 }

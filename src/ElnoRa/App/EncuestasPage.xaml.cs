@@ -27,14 +27,14 @@ namespace ElnoRa.App
             };
             gif.CacheType = FFImageLoading.Cache.CacheType.None;
             TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
-            tapGestureRecognizer.Tapped += Tap1_Tapped;
+            tapGestureRecognizer.Tapped += Estrella_Tapped;
             BindingContext = this;
             LlenarDatos();
 
             NavigationPage.SetBackButtonTitle(this, string.Empty);
         }
 
-        private void Tap1_Tapped(object sender, EventArgs e)
+        private void Estrella_Tapped(object sender, EventArgs e)
         {
             // The XAML wires this handler to every star image, so the sender is always one of
             // them.
@@ -153,7 +153,7 @@ namespace ElnoRa.App
 
         }
 
-        private async void guardarButton_Clicked(object sender, EventArgs e)
+        private async void GuardarButton_Clicked(object sender, EventArgs e)
         {
             try
             {

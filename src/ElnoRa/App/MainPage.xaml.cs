@@ -33,7 +33,7 @@ public partial class MainPage : MasterDetailPage
             NavigationPage.SetBackButtonTitle(this, String.Empty);
 
             // A "MensajeNuevo" message marks the chat button as having unread news.
-            // ToolbarItem_Clicked restores the normal icon.
+            // ChatToolbarItem_Clicked restores the normal icon.
             MessagingCenter.Subscribe<MensajesPage>(this, "MensajeNuevo", (sender) =>
             {
                 this.chatToolbarItem.Icon = "nuevo.png";
@@ -265,13 +265,13 @@ public partial class MainPage : MasterDetailPage
             MasterPage.ListView.SelectedItem = null;
         }
 
-        async void ToolbarItem_Clicked(object sender, EventArgs e)
+        async void ChatToolbarItem_Clicked(object sender, EventArgs e)
         {
             ((ToolbarItem)sender).Icon = "chat.png";
             await Navigation.PushModalAsync(new NoticiasPage());
         }
 
-        async void ToolbarItem_Clicked_1(object sender, EventArgs e)
+        async void CarnetToolbarItem_Clicked(object sender, EventArgs e)
         {
             await Navigation.PushModalAsync(new CarnetPage());
         }

@@ -35,7 +35,7 @@ namespace ElnoRa.App
 			this.lblAltura.Text = "Altura: " + medida.Altura + " cm";
 			this.lblCadera.Text = "Cadera: " + medida.Cadera + " cm";
 			this.lblCintura.Text = "Cintura: " + medida.Cintura + " cm";
-			this.lblCUello.Text = "Cuello: " + medida.Cuello + " cm";
+			this.lblCuello.Text = "Cuello: " + medida.Cuello + " cm";
 			this.lblPeso.Text = "Peso: " + medida.Peso + " kg";
 
 			// Altura is in centimetres, so it is divided by 100 to get metres: 70 kg at 175 cm

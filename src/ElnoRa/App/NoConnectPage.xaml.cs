@@ -17,10 +17,9 @@ namespace ElnoRa.App
             var tapGesture = new TapGestureRecognizer();
             tapGesture.Tapped += Tap_Tapped;
 
-            // This lookup must follow InitializeComponent, because the named image exists only
-            // after the XAML has loaded.
-            var image = this.FindByName<Image>("ool");
-            image.GestureRecognizers.Add(tapGesture);
+            // This must follow InitializeComponent, because the named image exists only after the
+            // XAML has loaded.
+            imgSinConexion.GestureRecognizers.Add(tapGesture);
 
         }
 

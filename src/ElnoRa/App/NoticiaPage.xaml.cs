@@ -6,7 +6,7 @@ namespace ElnoRa.App
 {
     public partial class NoticiaPage : ContentPage
     {
-        public NoticiaPage(NoticiaDto sucursal)
+        public NoticiaPage(NoticiaDto noticia)
         {
             InitializeComponent();
 
@@ -19,7 +19,7 @@ namespace ElnoRa.App
                 await Navigation.PopModalAsync();
             };
 
-            gif.Source = sucursal.CuerpoHtml;
+            webView.Source = noticia.CuerpoHtml;
 
         }
     }

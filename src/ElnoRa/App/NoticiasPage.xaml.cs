@@ -57,11 +57,11 @@ namespace ElnoRa.App
 
                 // Handler is attached only after a successful load, so a failed load leaves the
                 // list unselectable.
-                sucursalesListView.ItemSelected += PagosListView_ItemSelected;
+                noticiasListView.ItemSelected += NoticiasListView_ItemSelected;
                 // Clearing first forces the list to rebind even when the same list instance is
                 // assigned.
-                sucursalesListView.ItemsSource = null;
-                sucursalesListView.ItemsSource = items;
+                noticiasListView.ItemsSource = null;
+                noticiasListView.ItemsSource = items;
             }
             catch (Exception e)
             {
@@ -77,16 +77,16 @@ namespace ElnoRa.App
             }
         }
 
-        private async void PagosListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void NoticiasListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var e1 = e.SelectedItem as NoticiaDto;
+            var noticia = e.SelectedItem as NoticiaDto;
 
-            if(e1 != null)
+            if(noticia != null)
             {
-                await Navigation.PushModalAsync(new NoticiaPage(e1));
+                await Navigation.PushModalAsync(new NoticiaPage(noticia));
 
                 // Clearing selection lets the same item be tapped again after returning.
-                sucursalesListView.SelectedItem = null;
+                noticiasListView.SelectedItem = null;
             }
         }
     }

@@ -69,7 +69,7 @@ namespace ElnoRa.App
 
                 // CachingEnabled is false, so the photo is fetched from the server each time the
                 // page is built, replacing the bundled fotogym.png.
-                imgEjercicio.Source = new UriImageSource() {
+                imgSucursal.Source = new UriImageSource() {
                     Uri = new Uri(BaseService.BASEADDRESS + "/images/fotogym.png"),
                     CachingEnabled = false
                 };

@@ -56,7 +56,7 @@ namespace ElnoRa.App
                 }
                 // The handler is attached only after a successful load, so a failed load leaves
                 // the list untappable.
-                sucursalesListView.ItemSelected += PagosListView_ItemSelected;
+                sucursalesListView.ItemSelected += SucursalesListView_ItemSelected;
                 // Clearing ItemsSource first makes the ListView rebuild its rows from the new
                 // list.
                 sucursalesListView.ItemsSource = null;
@@ -71,7 +71,7 @@ namespace ElnoRa.App
                 IsBusy = false;
             }
         }
-        private async void PagosListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void SucursalesListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e.SelectedItem is SucursalDto sucursal)
             {

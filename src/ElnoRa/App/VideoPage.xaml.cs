@@ -75,7 +75,7 @@ namespace ElnoRa.App
                                 </body>
                                 </html>";
                     video.Html = video.Html.Replace("{link}", ejecicio.Link);
-                    gif.Source = video;
+                    webView.Source = video;
                 }
                 else
                 {
@@ -98,7 +98,7 @@ namespace ElnoRa.App
                         </head>
                         <body>
                         <iframe class='youtube-player' src='{ejecicio.Link}' frameborder='0'></iframe></body></html>";
-                    gif.Source = video;
+                    webView.Source = video;
                 }
                 MusculosPrincipalesLabel.Text = ejecicio.MusculosPrincipales;
                 // Each title and text label is hidden when its field is null, empty or whitespace,
