@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElnoRa.App;
 using ElnoRa.App.Helpers;
 using Newtonsoft.Json;
 using System.Linq;
@@ -16,11 +15,8 @@ using ElnoRa.App.Services;
 
 namespace ElnoRa.App
 {
-    using System;
-using Xamarin.Forms;
-
-[XamlCompilation(XamlCompilationOptions.Compile)]
-public partial class MainPage : MasterDetailPage
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainPage : MasterDetailPage
     {
 
 
@@ -169,11 +165,6 @@ public partial class MainPage : MasterDetailPage
                     await DisplayAlert(Title, "No tenés este Módulo Activo. Pedíselo a tu Gimnasio.", "Aceptar");
                     return;
                 }
-  
-
-
-                var page = (Page)Activator.CreateInstance(item.TargetType);
-                page.Title = item.Title;
 
                 Detail = new NavigationPage(new RutinasListPage());
 
@@ -189,8 +180,6 @@ public partial class MainPage : MasterDetailPage
                     return;
                 }
 
-                var page = (Page)Activator.CreateInstance(item.TargetType);
-                page.Title = item.Title;
                 Detail = new NavigationPage(new Dietas());
             }
 
@@ -198,13 +187,11 @@ public partial class MainPage : MasterDetailPage
             else if (item.ClassId == "Dietas")
             {
 
-                ((Page)Activator.CreateInstance(item.TargetType)).Title = item.Title;
                 Detail = new NavigationPage(new Dietas());
             }
 
             else if (item.ClassId == "Clases Grabadas")
             {
-                ((Page)Activator.CreateInstance(item.TargetType)).Title = item.Title;
                 Detail = new NavigationPage(new brimetro.ClasesPage());
 
 
@@ -212,7 +199,6 @@ public partial class MainPage : MasterDetailPage
 
             else if (item.ClassId == "Enciclopedia")
             {
-                ((Page)Activator.CreateInstance(item.TargetType)).Title = item.Title;
                 Detail = new NavigationPage(new GrupoMuscularPage());
 
             }
@@ -232,7 +218,6 @@ public partial class MainPage : MasterDetailPage
                     return;
                 }
 
-                ((Page)Activator.CreateInstance(item.TargetType)).Title = item.Title;
                 Detail = new NavigationPage(new TurnosPage());
 
 
