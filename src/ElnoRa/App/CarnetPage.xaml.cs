@@ -60,8 +60,8 @@ namespace ElnoRa.App
             {
                 //get client from endpoint
 
-                var session = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
-                var response = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + session.Id.ToString());
+                var usuario = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
+                var response = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + usuario.Id);
 
                 var client = Newtonsoft.Json.JsonConvert.DeserializeObject<ClienteXamDto>(response);
 

@@ -58,7 +58,7 @@ namespace ElnoRa.App
             {
                 // This branch builds the same header as LlenarDatos but without the busy overlay,
                 // since the Monday list is filled synchronously.
-                var imageSource1 = new UriImageSource
+                var imageSource = new UriImageSource
                 {
                     Uri = new Uri(BaseService.BASEADDRESS + "/images/entrenamiento.png"),
                     CachingEnabled = false
@@ -82,7 +82,7 @@ namespace ElnoRa.App
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     HeightRequest = 300,
                     Aspect = Aspect.AspectFill,
-                    Source = imageSource1
+                    Source = imageSource
                 }, new Rectangle(0.5, 0.5, 1, 1), AbsoluteLayoutFlags.All);
 
                 absoluto.Children.Add(new Label
@@ -98,7 +98,7 @@ namespace ElnoRa.App
 
                 stack.Children.Add(absoluto);
 
-                var tap = new Label
+                var verObservaciones = new Label
                 {
                     Text = "Ver Observaciones",
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["Primary"],
@@ -109,12 +109,12 @@ namespace ElnoRa.App
                 };
 
                 // Tapping the header text opens the routine's observations.
-                TapGestureRecognizer t = new TapGestureRecognizer();
-                t.Tapped += MyTap_Tapped;
-                tap.GestureRecognizers.Add(t);
+                TapGestureRecognizer tap = new TapGestureRecognizer();
+                tap.Tapped += MyTap_Tapped;
+                verObservaciones.GestureRecognizers.Add(tap);
 
                 // The observations link sits below the centred title, at 70% of the header height.
-                absoluto.Children.Add(tap, new Rectangle(0.5, 0.7, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
+                absoluto.Children.Add(verObservaciones, new Rectangle(0.5, 0.7, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                 stack.Children.Add(absoluto);
 
@@ -156,7 +156,7 @@ namespace ElnoRa.App
             {
                 IsBusy = true;
 
-                Label d = (Label)sender;
+                Label dia = (Label)sender;
 
 
                 // Every label is reset to white first, so exactly one day stays highlighted after
@@ -169,33 +169,33 @@ namespace ElnoRa.App
                 labelSA.TextColor = Color.White;
                 labelDO.TextColor = Color.White;
 
-                d.TextColor = (Color)Xamarin.Forms.Application.Current.Resources["Primary"];
+                dia.TextColor = (Color)Xamarin.Forms.Application.Current.Resources["Primary"];
 
-                if (d.Text.Trim().Equals("LU"))
+                if (dia.Text.Trim().Equals("LU"))
                 {
                     await LlenarEjercicios(DayOfWeek.Monday);
                 }
-                else if (d.Text.Trim().Equals("MA"))
+                else if (dia.Text.Trim().Equals("MA"))
                 {
                     await LlenarEjercicios(DayOfWeek.Tuesday);
                 }
-                else if (d.Text.Trim().Equals("MI"))
+                else if (dia.Text.Trim().Equals("MI"))
                 {
                     await LlenarEjercicios(DayOfWeek.Wednesday);
                 }
-                else if (d.Text.Trim().Equals("JU"))
+                else if (dia.Text.Trim().Equals("JU"))
                 {
                     await LlenarEjercicios(DayOfWeek.Thursday);
                 }
-                else if (d.Text.Trim().Equals("VI"))
+                else if (dia.Text.Trim().Equals("VI"))
                 {
                     await LlenarEjercicios(DayOfWeek.Friday);
                 }
-                else if (d.Text.Trim().Equals("SA"))
+                else if (dia.Text.Trim().Equals("SA"))
                 {
                     await LlenarEjercicios(DayOfWeek.Saturday);
                 }
-                else if (d.Text.Trim().Equals("DO"))
+                else if (dia.Text.Trim().Equals("DO"))
                 {
                     await LlenarEjercicios(DayOfWeek.Sunday);
                 }
@@ -306,8 +306,6 @@ namespace ElnoRa.App
             {
                 if (item.EsSuperSerie)
                 {
-                    string id = item.EjercicioId.ToString();
-
                     ((ListView)sender).SelectedItem = null;
 
                     // The superset page gets the whole exercise list and the current day so it can
@@ -316,8 +314,6 @@ namespace ElnoRa.App
                 }
                 else
                 {
-                    string id = item.EjercicioId.ToString();
-
                     ((ListView)sender).SelectedItem = null;
 
                     await Navigation.PushModalAsync(new DeportEjercicioPage(item));
@@ -337,7 +333,7 @@ namespace ElnoRa.App
 
                 // Caching is turned off, so the header image is requested again each time this
                 // page is built.
-                var imageSource1 = new UriImageSource
+                var imageSource = new UriImageSource
                 {
                     Uri = new Uri(BaseService.BASEADDRESS + "/images/entrenamiento.png"),
                     CachingEnabled = false
@@ -361,7 +357,7 @@ namespace ElnoRa.App
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     HeightRequest = 300,
                     Aspect = Aspect.AspectFill,
-                    Source = imageSource1
+                    Source = imageSource
                 }, new Rectangle(0.5, 0.5, 1, 1), AbsoluteLayoutFlags.All);
 
                 var textFila = new Label
@@ -379,7 +375,7 @@ namespace ElnoRa.App
 
                 stack.Children.Add(absoluto);
 
-                var tap = new Label
+                var verObservaciones = new Label
                 {
                     Text = "Ver Observaciones",
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["Primary"],
@@ -389,11 +385,11 @@ namespace ElnoRa.App
                     HorizontalOptions = LayoutOptions.Center,
                 };
 
-                TapGestureRecognizer t = new TapGestureRecognizer();
-                t.Tapped += MyTap_Tapped;
-                tap.GestureRecognizers.Add(t);
+                TapGestureRecognizer tap = new TapGestureRecognizer();
+                tap.Tapped += MyTap_Tapped;
+                verObservaciones.GestureRecognizers.Add(tap);
 
-                absoluto.Children.Add(tap, new Rectangle(0.5, 0.7, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
+                absoluto.Children.Add(verObservaciones, new Rectangle(0.5, 0.7, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                 stack.Children.Add(absoluto);
 

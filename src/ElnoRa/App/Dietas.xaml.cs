@@ -34,14 +34,14 @@ namespace ElnoRa.App
             try
             {
                 this.IsBusy = true;
-                var u = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
-                var respuesta = await BaseService.GetAsync($"api/v1/cliente/dieta/xamarin", $"idCliente={u.Id}");
+                var usuario = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
+                var respuesta = await BaseService.GetAsync("api/v1/cliente/dieta/xamarin", $"idCliente={usuario.Id}");
                 if (String.IsNullOrWhiteSpace(respuesta))
                     return;
-                var infoVisitasVm = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DietaXamDto>>(respuesta);
+                var dietas = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DietaXamDto>>(respuesta);
                 // Plans with FechaBaja set are withdrawn and never listed; the newest end date
                 // comes first.
-                var list = infoVisitasVm.Where(v => !v.FechaBaja.HasValue).OrderByDescending(v => v.FechaHasta);
+                var list = dietas.Where(v => !v.FechaBaja.HasValue).OrderByDescending(v => v.FechaHasta);
                 listView.ItemsSource = list;
                 // The query is lazy, so each Count() re-runs the filter and sort over the
                 // deserialized list.

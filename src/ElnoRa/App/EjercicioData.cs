@@ -70,20 +70,14 @@ namespace ElnoRa.App
                         // "v/".
                         videoCode = videoCode.Substring(videoCode.LastIndexOf("v/") + 2);
                     }
-                    int imageNumber = 0;
-                    try { imageNumber = Convert.ToInt32(0); }
-                    catch { imageNumber = 0; }
-                    videoCode = "http://img.youtube.com/vi/" + videoCode + "/" + imageNumber.ToString() + ".jpg";
+                    videoCode = "http://img.youtube.com/vi/" + videoCode + "/0.jpg";
                 }
                 else
                 {
                     // Embed links use whatever follows the last "embed/" as the video code.
                     string[] codigos = url.Split(new string[] { "embed/" }, StringSplitOptions.None);
                     string codigo = codigos[codigos.Length - 1];
-                    int imageNumber = 0;
-                    try { imageNumber = Convert.ToInt32(0); }
-                    catch { imageNumber = 0; }
-                    videoCode = "http://img.youtube.com/vi/" + codigo + "/" + imageNumber.ToString() + ".jpg";
+                    videoCode = "http://img.youtube.com/vi/" + codigo + "/0.jpg";
                 }
             }
             return videoCode;

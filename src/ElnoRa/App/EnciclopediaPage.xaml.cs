@@ -59,12 +59,12 @@ namespace ElnoRa.App
         /// </summary>
         private async void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var ps = ((ListView)sender).SelectedItem as EnciclopediaData;
-            if (ps != null)
+            var item = ((ListView)sender).SelectedItem as EnciclopediaData;
+            if (item != null)
             {
-                var ej = ps.EjercicioId.ToString();
-                ((ListView)sender).SelectedItem = default(EnciclopediaData);
-                await Navigation.PushModalAsync(new VideoPage(ej));
+                var id = item.EjercicioId.ToString();
+                ((ListView)sender).SelectedItem = null;
+                await Navigation.PushModalAsync(new VideoPage(id));
             }
         }
 
@@ -78,8 +78,6 @@ namespace ElnoRa.App
             try
             {
                 IsBusy = true;
-                string UsuarioActivoKey = Session.Get(Constantes.UsuarioActivoKey) as string;
-
                 #region Header
 
                 //Imagen para el header
@@ -90,7 +88,7 @@ namespace ElnoRa.App
                 // Fixed 300 high: the image fills the whole AbsoluteLayout through proportional
                 // bounds (0.5,0.5,1,1 with All), while the label uses AutoSize and is only
                 // centred by position.
-                var s_img = new StackLayout
+                var header = new StackLayout
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HeightRequest = 300,
@@ -137,24 +135,24 @@ namespace ElnoRa.App
 
                 // Added in code, so every call to LlenarDatos appends another header above the
                 // list.
-                container.Children.Add(s_img);
+                container.Children.Add(header);
                 container.Spacing = 0;
                 container.Padding = 0;
 
-                var reposEjercicio = JsonConvert.DeserializeObject<List<Ejercicio>>
-                    (await BaseService.GetAsync($"api/v1/ejercicio", ""));
+                var ejercicios = JsonConvert.DeserializeObject<List<Ejercicio>>
+                    (await BaseService.GetAsync("api/v1/ejercicio", ""));
 
                 //llenado del Listview
-                var DatosEjercicio = new List<EnciclopediaData>();
+                var datosEjercicio = new List<EnciclopediaData>();
                 // Exercises without a Link are skipped, and only the chosen muscle group is kept;
                 // filtering is done on the client after fetching every exercise.
-                foreach (var v in reposEjercicio.Where(v => !String.IsNullOrWhiteSpace(v.Link) && v.GrupoMuscularId.Equals(grupoMuscularId)))
+                foreach (var v in ejercicios.Where(v => !String.IsNullOrWhiteSpace(v.Link) && v.GrupoMuscularId.Equals(grupoMuscularId)))
                 {
                     try
                     {
                         // A missing or malformed ImagenLink makes the Uri constructor throw; that
                         // exercise is dropped alone instead of aborting the whole list.
-                        DatosEjercicio.Add(new EnciclopediaData
+                        datosEjercicio.Add(new EnciclopediaData
                         {
                             EjercicioId = v.Id,
                             Nombre = v.Nombre,
@@ -167,7 +165,7 @@ namespace ElnoRa.App
                     }
                 }
                 //Carga el Listview
-                listView.ItemsSource = DatosEjercicio;
+                listView.ItemsSource = datosEjercicio;
             }
             catch (Exception ex)
             {

@@ -26,8 +26,6 @@ namespace ElnoRa.App
                 CachingEnabled = false
             };
             gif.CacheType = FFImageLoading.Cache.CacheType.None;
-            TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
-            tapGestureRecognizer.Tapped += Estrella_Tapped;
             BindingContext = this;
             LlenarDatos();
 
@@ -41,17 +39,16 @@ namespace ElnoRa.App
             Image img = (Image)sender;
 
             StackLayout stack = (StackLayout)img.Parent;
-            var valor = img.ClassId;
             // ClassId "1" to "5" in the XAML gives the score. Any other value falls to the default
             // case and leaves the stars unchanged.
-            calificacion = Convert.ToInt32(valor);
+            calificacion = Convert.ToInt32(img.ClassId);
             // Children 0 to 4 of the row must be the five star images in order, or these casts
             // fail.
-            var star1 = ((Image)stack.Children[0]);
-            var star2 = ((Image)stack.Children[1]);
-            var star3 = ((Image)stack.Children[2]);
-            var star4 = ((Image)stack.Children[3]);
-            var star5 = ((Image)stack.Children[4]);
+            var star1 = (Image)stack.Children[0];
+            var star2 = (Image)stack.Children[1];
+            var star3 = (Image)stack.Children[2];
+            var star4 = (Image)stack.Children[3];
+            var star5 = (Image)stack.Children[4];
 
             // Fixed tree walk: the tapped star's StackLayout sits inside the cell's vertical
             // StackLayout, where child index 3 is the hidden Entry bound to Puntaje. Reordering
@@ -133,9 +130,9 @@ namespace ElnoRa.App
                 IsBusy = true;
                 // The active session user must be a ClienteXamDto. Otherwise Id throws and the
                 // catch shows the message.
-                var usuarioxam = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
+                var usuario = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
 
-                var result = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuarioxam.Id);
+                var result = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id);
 
                 var encuestas = JsonConvert.DeserializeObject<List<EncuestaXamarin>>(result);
 
@@ -163,8 +160,8 @@ namespace ElnoRa.App
                 var listEncuesta = (List<EncuestaXamarin>)listView.ItemsSource;
                 foreach (var item in listEncuesta)
                 {
-                    var usuarioMod = JsonConvert.SerializeObject(item);
-                    await BaseService.PutAsync("api/v1/encuesta?id=" + item.Id, usuarioMod);
+                    var json = JsonConvert.SerializeObject(item);
+                    await BaseService.PutAsync("api/v1/encuesta?id=" + item.Id, json);
                 }
 
                 // The page closes only after every PUT has succeeded.

@@ -50,9 +50,8 @@ namespace ElnoRa.App
             try
             {
                 IsBusy = true;
-                string UsuarioActivoKey = Helpers.Session.Get(Helpers.Constantes.UsuarioActivoKey) as string;
                 UriImageSource source = new UriImageSource { Uri = new Uri(BaseService.BASEADDRESS + "/images/enciclopedia.png"), CachingEnabled = false };
-                StackLayout c = new StackLayout()
+                StackLayout header = new StackLayout()
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HeightRequest = 300,
@@ -74,7 +73,7 @@ namespace ElnoRa.App
                 container.Spacing = 0;
                 container.Padding = 0;
                 // The banner is appended, so each call to LlenarDatos would add another banner.
-                container.Children.Add(c);
+                container.Children.Add(header);
                 string resultJson = await BaseService.GetAsync("api/v1/rutina/gruposmusculares", string.Empty, false, "");
                 // Null or "null" JSON yields a null list, and Select then throws into the catch
                 // below.

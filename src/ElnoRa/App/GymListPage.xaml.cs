@@ -37,9 +37,8 @@ namespace ElnoRa.App
                 // BASEADDRESS is shared state; it must point at the directory here because a gym
                 // selection repoints it at that gym's service.
                 BaseService.BASEADDRESS = BaseService.DIRECTORYADDRESS;
-                var get = await BaseService.GetAsync("v1/gym", "", true);
-                var gyms = JsonConvert.DeserializeObject<List<GymViewModel>>(get);
-                this.gyms = gyms;
+                var json = await BaseService.GetAsync("v1/gym", "", true);
+                gyms = JsonConvert.DeserializeObject<List<GymViewModel>>(json);
                 // The full list is kept in gyms unsorted; only the displayed copy is ordered by
                 // name.
                 listView.ItemsSource = gyms.OrderBy(v => v.Nombre).ToList();
@@ -74,9 +73,8 @@ namespace ElnoRa.App
             try
             {
                 IsBusy = true;
-                var currentObject = e.SelectedItem;
 
-                if (currentObject is GymViewModel item)
+                if (e.SelectedItem is GymViewModel item)
                 {
                     // Every later BaseService call, including the colour fetch, goes to the
                     // selected gym's service.

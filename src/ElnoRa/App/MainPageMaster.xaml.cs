@@ -128,24 +128,23 @@ namespace ElnoRa.App
 
                 // Both requests must finish in order, because the cliente lookup needs the Id from
                 // the persona response.
-                var _persona = JsonConvert.DeserializeObject<PersonaXamDto>(json);
+                var persona = JsonConvert.DeserializeObject<PersonaXamDto>(json);
 
+                queryparams = "id=" + persona.Id;
 
-               queryparams = $"id=" + _persona.Id.ToString();
-          
                 json = await BaseService.GetAsync("api/v1/cliente/xamarin", queryparams);
-                var _persona1 = JsonConvert.DeserializeObject<ClienteXamDto>(json);
+                var cliente = JsonConvert.DeserializeObject<ClienteXamDto>(json);
                 // The photo arrives as base64, possibly with a PNG or JPEG data URI prefix; both
                 // prefixes are stripped before decoding. Without a photo, the default usuario.png
                 // from the XAML stays.
-                if (!string.IsNullOrWhiteSpace(_persona1.Foto)) {
+                if (!string.IsNullOrWhiteSpace(cliente.Foto)) {
                     imgAvatar.Source = ImageHelper
-                        .ImageFromBase64(_persona1.Foto.Replace("data:image/png;base64,", "")
+                        .ImageFromBase64(cliente.Foto.Replace("data:image/png;base64,", "")
                             .Replace("data:image/jpeg;base64,", ""));
                 }
                 // The full name is saved to Settings before it is shown, so other pages can read
                 // it.
-                Settings.FullNameSettings = _persona1.NombreCompleto;
+                Settings.FullNameSettings = cliente.NombreCompleto;
                 lblFullName.Text = Settings.FullNameSettings;
             }
             catch (Exception)

@@ -22,15 +22,7 @@ namespace ElnoRa.App
 
 			// sexo is true only when SexoId equals this fixed Guid, and it switches the constants
 			// used in MB and IGC.
-			bool sexo = false;
-			if (cliente.SexoId == Guid.Parse("52436bea-3dd9-e712-bf48-340286300989"))
-			{
-				sexo = true;
-			}
-			else
-			{
-				sexo = false;
-			}
+			bool sexo = cliente.SexoId == Guid.Parse("52436bea-3dd9-e712-bf48-340286300989");
 
 			this.lblAltura.Text = "Altura: " + medida.Altura + " cm";
 			this.lblCadera.Text = "Cadera: " + medida.Cadera + " cm";
@@ -47,15 +39,15 @@ namespace ElnoRa.App
 			this.lblIGCDesc.Text = string.Empty;
 
 			// Each band includes its upper bound, so 18.5 is Bajo peso and 24.95 is Sobrepeso.
-			if (IMC <= Convert.ToDecimal(18.5))
+			if (IMC <= 18.5m)
 			{
 				this.lblIGCDesc.Text = "(Bajo peso)";
 			}
-			else if (IMC > Convert.ToDecimal(18.5) && IMC <= Convert.ToDecimal(24.9))
+			else if (IMC > 18.5m && IMC <= 24.9m)
 			{
 				this.lblIGCDesc.Text = "(Normal)";
 			}
-			else if (IMC > Convert.ToDecimal(24.9) && IMC <= Convert.ToDecimal(29.9))
+			else if (IMC > 24.9m && IMC <= 29.9m)
 			{
 				this.lblIGCDesc.Text = "(Sobrepeso)";
 			}
@@ -69,14 +61,14 @@ namespace ElnoRa.App
 
 			// The last term adds 5 or takes off 161 depending on sexo.
 			var MB = 10 * medida.Peso +
-			   Convert.ToDecimal(6.5) * medida.Altura -
+			   6.5m * medida.Altura -
 			   5 * edad + (sexo ? 5 : -161);
 
 			this.lblMB.Text = "Metabolismo Basal: " + MB.ToString("N2");
 
-			var IGC = Convert.ToDecimal(1.2) * IMC +
-				Convert.ToDecimal(0.23) * edad - Convert.ToDecimal(10.8) * (sexo ? 1 : 0) -
-				Convert.ToDecimal(5.4);
+			var IGC = 1.2m * IMC +
+				0.23m * edad - 10.8m * (sexo ? 1 : 0) -
+				5.4m;
 
 			this.lblIGC.Text = "Indice Grasa Corporal: " + IGC.ToString("N2") + "%";
 

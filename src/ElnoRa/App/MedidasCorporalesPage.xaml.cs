@@ -69,10 +69,10 @@ namespace ElnoRa.App
 
         async void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var media = e.SelectedItem as MedidaXamDto;
-            if (media != null)
+            var medida = e.SelectedItem as MedidaXamDto;
+            if (medida != null)
             {
-                await Navigation.PushAsync(new MedidaCorporalPage(media));
+                await Navigation.PushAsync(new MedidaCorporalPage(medida));
             }
             // Clearing the selection lets the same row be tapped again; the resulting ItemSelected
             // call with a null item is skipped by the check above.

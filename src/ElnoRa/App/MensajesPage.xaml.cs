@@ -80,7 +80,7 @@ namespace ElnoRa.App
             {
                 IsBusy = true;
                 var cliente = Session.Get(Constantes.UsuarioActivoKey) as global::DTOs.Xamarin.ClienteXamDto;
-                var json = await BaseService.GetAsync("api/v1/cliente/mensajes", $"idCliente={cliente.Id.ToString()}&idProfesor={profesorId.ToString()}");
+                var json = await BaseService.GetAsync("api/v1/cliente/mensajes", $"idCliente={cliente.Id}&idProfesor={profesorId}");
                 var mensajes = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Mensaje>>(json);
                 lista = mensajes.Select(v => new MensajeModelo
                 {

@@ -13,7 +13,7 @@ namespace ElnoRa.App {
     
     
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class MyProfilePage : global::Xamarin.Forms.ContentPage {
+    public partial class MyProfilePage : ContentPage {
         
         /// <summary>
         /// Code-behind for the read-only profile screen; fields are filled from the session user,
@@ -39,7 +39,7 @@ namespace ElnoRa.App {
         }
         
         private void BtnCancelar_Clicked(object sender, EventArgs e) {
-            Xamarin.Forms.Application.Current.MainPage = new ElnoRa.App.MainPage();
+            Application.Current.MainPage = new MainPage();
         }
         
         private async void BtnGuardar_Clicked(object sender, EventArgs e) {
@@ -48,7 +48,7 @@ namespace ElnoRa.App {
                 var clienteSesion = Session.Get(Constantes.UsuarioActivoKey) as global::DTOs.Xamarin.ClienteXamDto;
                 // Reloads the full client from the server so the PUT carries every field, with
                 // only the phones taken from the form.
-                var cliente = JsonConvert.DeserializeObject<Cliente>(await BaseService.GetAsync("api/v1/cliente", $"id={clienteSesion.Id.ToString()}", false));
+                var cliente = JsonConvert.DeserializeObject<Cliente>(await BaseService.GetAsync("api/v1/cliente", $"id={clienteSesion.Id}", false));
                 cliente.Telefono = txtTelefono.Text;
                 cliente.Celular = txtCelu.Text;
                 await BaseService.PutAsync("api/v1/cliente", JsonConvert.SerializeObject(cliente), false);

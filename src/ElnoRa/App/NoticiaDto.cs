@@ -40,7 +40,7 @@ namespace ElnoRa.App
         public DateTime? FechaBaja { get; set; }
 
         /// <summary>
-        /// Imagem
+        /// Imagen as an image source
         /// </summary>
         public ImageSource ImageSrc
         {

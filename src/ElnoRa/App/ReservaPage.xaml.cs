@@ -146,8 +146,8 @@ namespace ElnoRa.App
                     // example, 90.4 minutes left against a TiempoMaximoCancelacion of 120 gives
                     // 90, which is within the limit, so cancelling is refused. Zero or negative
                     // values, meaning the class has already started, are refused too.
-                    var timeFecha = Convert.ToInt32(this.clase.Fecha.Subtract(DateTime.Now).TotalMinutes);
-                    if  (timeFecha <= this.clase.TiempoMaximoCancelacion)
+                    var minutosRestantes = Convert.ToInt32(this.clase.Fecha.Subtract(DateTime.Now).TotalMinutes);
+                    if  (minutosRestantes <= this.clase.TiempoMaximoCancelacion)
                         {
                         await DisplayAlert(this.Title, "No puedes cancelar está clase ya que estás dentro del tiempo límite", "Aceptar");
                         return;

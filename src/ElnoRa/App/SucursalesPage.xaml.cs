@@ -33,11 +33,11 @@ namespace ElnoRa.App
             try
             {
                 IsBusy = true;
-                var clienteLocal = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
-                var r1 = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + clienteLocal.Id, false);
-                var cliente = Newtonsoft.Json.JsonConvert.DeserializeObject<ClienteXamDto>(r1);
-                var listaLocal = await BaseService.GetAsync("api/v1/sede", string.Empty, false);
-                var lista = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<SucursalDto>>(listaLocal);
+                var usuario = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
+                var jsonCliente = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + usuario.Id, false);
+                var cliente = Newtonsoft.Json.JsonConvert.DeserializeObject<ClienteXamDto>(jsonCliente);
+                var jsonSedes = await BaseService.GetAsync("api/v1/sede", string.Empty, false);
+                var lista = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<SucursalDto>>(jsonSedes);
                 foreach (var item in lista)
                 {
                     // Every branch starts as "Sin Acceso"; only a home-branch match or a

@@ -18,7 +18,7 @@ namespace ElnoRa.App
         public static TurnosPage myTurnosPage { get; set; }
 
         private IList<ActividadData> lista = new List<ActividadData>();
-        private IList<ActividadData> lista1 = new List<ActividadData>();
+        private IList<ActividadData> listaAcceso = new List<ActividadData>();
 
         private List<ActividadData> listaFiltrada;
 
@@ -70,29 +70,29 @@ namespace ElnoRa.App
 
             // Finished and full classes are ignored without any message; their row labels already
             // say why.
-            if ((e.SelectedItem is ActividadData) &&
-            !(e.SelectedItem as ActividadData).EstaFinalizada &&
-            !(e.SelectedItem as ActividadData).ClaseSinCapacidad)
+            if (e.SelectedItem is ActividadData actividad &&
+            !actividad.EstaFinalizada &&
+            !actividad.ClaseSinCapacidad)
             {
                 // The class's venue passes when any plan lists it, compared as text because SedeId
                 // on the row holds the string form of the id.
-                bool acceso = cliente.Abonos.Any(a => a.Sedes.Any(s => s.Id.ToString().Equals((e.SelectedItem as ActividadData).SedeId)));
+                bool acceso = cliente.Abonos.Any(a => a.Sedes.Any(s => s.Id.ToString().Equals(actividad.SedeId)));
                 // The member's home venue always passes; only classes elsewhere also need a plan
                 // that lists the venue. The venue check comes before the activity check, so a
                 // class failing both shows only the venue message.
-                if (cliente.SedeId.Value.ToString() != (e.SelectedItem as ActividadData).SedeId && !acceso)
+                if (cliente.SedeId.Value.ToString() != actividad.SedeId && !acceso)
                 {
                     await DisplayAlert(Title, "No tienes acceso a esta sede", "Ok");
                     return;
                 }
-                else if (!listaFiltrada.Any(v => v.ClaseId.Equals((e.SelectedItem as ActividadData).ClaseId)))
+                else if (!listaFiltrada.Any(v => v.ClaseId.Equals(actividad.ClaseId)))
                 {
                     await DisplayAlert(Title, "Esta actividad no está incluida en tu membresia", "Ok");
                     return;
                 }
                 else
                 {
-                    await Navigation.PushModalAsync(new ReservaPage(e.SelectedItem as ActividadData, this.SelectedDate));
+                    await Navigation.PushModalAsync(new ReservaPage(actividad, this.SelectedDate));
                 }
             }
         }
@@ -111,25 +111,25 @@ namespace ElnoRa.App
                 // even after an error.
                 IsBusy = true;
                 lista = new List<ActividadData>();
-                lista1 = new List<ActividadData>();
+                listaAcceso = new List<ActividadData>();
 
                 containerImage.Children.Clear();
-                var usuarioActivo = (Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto);
+                var usuarioActivo = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
                 // The member is reloaded from the service on every refresh so plans and bookings
                 // reflect current state; only the id comes from the session.
-                var c = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + usuarioActivo.Id);
-                cliente = JsonConvert.DeserializeObject<ClienteXamDto>(c);
+                var jsonCliente = await BaseService.GetAsync("api/v1/cliente/xamarin", "id=" + usuarioActivo.Id);
+                cliente = JsonConvert.DeserializeObject<ClienteXamDto>(jsonCliente);
                 // Single throws unless exactly one module name contains "Turnos"; the catch turns
                 // that into an alert.
                 var modulo = cliente.Modulos.Single(v => v.Nombre.Contains("Turnos"));
 
-                var myUriImageSource = new UriImageSource()
+                var imagenTurnos = new UriImageSource()
                 {
                     Uri = new Uri(BaseService.BASEADDRESS + "/images/turnos.png"),
                     CachingEnabled = false
                 };
 
-                var stk = new StackLayout()
+                var stack = new StackLayout()
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HeightRequest = 300,
@@ -143,7 +143,7 @@ namespace ElnoRa.App
                 {
                     Aspect = Aspect.AspectFill,
                     HeightRequest = 300,
-                    Source = myUriImageSource,
+                    Source = imagenTurnos,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     HorizontalOptions= LayoutOptions.FillAndExpand,
                 }, new Rectangle(.5, .5, 1, 1), AbsoluteLayoutFlags.All);
@@ -174,15 +174,15 @@ namespace ElnoRa.App
                 myTap.Tapped += MyTap_Tapped;
                 tapTurnosDisponibles.GestureRecognizers.Add(myTap);
                 absoluteLayout.Children.Add(tapTurnosDisponibles, new Rectangle(.5, .7, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
-                stk.Children.Add(absoluteLayout);
+                stack.Children.Add(absoluteLayout);
 
                 containerImage.Spacing = 0;
                 containerImage.Padding = 0;
-                containerImage.Children.Add(stk);
+                containerImage.Children.Add(stack);
 
                 // The date goes as yyyyMMdd, e.g. 5 March 2024 becomes "20240305".
-                var resu = await BaseService.GetAsync("api/v1/clase", "fecha=" + SelectedDate.ToString("yyyyMMdd"));
-                var l = JsonConvert.DeserializeObject<List<ClaseDto>>(resu);
+                var jsonClases = await BaseService.GetAsync("api/v1/clase", "fecha=" + SelectedDate.ToString("yyyyMMdd"));
+                var clases = JsonConvert.DeserializeObject<List<ClaseDto>>(jsonClases);
                 //actividades que no se dan en ninguna SEDE
                 foreach (var abono in cliente.Abonos)
                 {
@@ -202,9 +202,9 @@ namespace ElnoRa.App
                                 Profesor = a.Profesores.Any() ? a.Profesores.Count > 1 ? "Varios" : a.Profesores.First().NombreCompleto : "Sin Profesor Asignado",
                                 Estado = "CLASE SIN TURNO",
                             });
-                            // A second instance goes into lista1 so the display list and the
+                            // A second instance goes into listaAcceso so the display list and the
                             // access list hold separate objects.
-                            lista1.Add(new ActividadData()
+                            listaAcceso.Add(new ActividadData()
                             {
                                 ClaseId = string.Empty,
                                 Nombre = a.Nombre,
@@ -228,8 +228,7 @@ namespace ElnoRa.App
                     }
                 }
                 //actividades que se dan en alguna sede
-                List<ActividadData> unidadesDisponibles1 = null;
-                unidadesDisponibles1 = l.Where(v => (v.Actividad.FechaBaja == null)).Select((ClaseDto x) => new ActividadData()
+                var clasesDelDia = clases.Where(v => (v.Actividad.FechaBaja == null)).Select((ClaseDto x) => new ActividadData()
                 {
                     ClaseId = x.Id.ToString(),
                     Nombre = x.Actividad.Nombre,
@@ -251,12 +250,11 @@ namespace ElnoRa.App
                 // lista is what the list shows: every active class of the day plus the open
                 // activities, whether or not the plans allow them. Open activities have a default
                 // Fecha, so ordering by date puts them first.
-                lista = lista.Union(unidadesDisponibles1).OrderBy(v => v.Fecha).ToList();
+                lista = lista.Union(clasesDelDia).OrderBy(v => v.Fecha).ToList();
 
-                List<ActividadData> unidadesDisponibles = null;
                 // Same projection as above, kept only for classes at a venue in listaSedes and of
                 // an activity some plan includes; this feeds the access check, not the display.
-                unidadesDisponibles = l.Where(v => (v.Actividad.FechaBaja == null)
+                var unidadesDisponibles = clases.Where(v => (v.Actividad.FechaBaja == null)
                 && listaSedes.Any(x => x.Id == v.SedeId)
                 && cliente.Abonos.Any(a => a.Actividades.Any(ac => ac.Id == v.ActividadId))).Select((ClaseDto x) => new ActividadData()
                 {
@@ -279,7 +277,7 @@ namespace ElnoRa.App
 
                 // Built after lista so that taps are checked against the plan-filtered set while
                 // the full set stays visible.
-                listaFiltrada = lista1.Union(unidadesDisponibles).OrderBy(v => v.Fecha).ToList();
+                listaFiltrada = listaAcceso.Union(unidadesDisponibles).OrderBy(v => v.Fecha).ToList();
                 TurnosListView.ItemsSource = null;
                 // Setting null first forces the ListView to rebuild even when the same list
                 // instance is assigned again.

@@ -40,11 +40,11 @@ namespace ElnoRa.App
                 // it, even when the request or parsing fails.
                 IsBusy = true;
                 var result = await BaseService.GetAsync("api/v1/ejercicio", "id=" + id, false, "");
-                var ejecicio = JsonConvert.DeserializeObject<Ejercicio>(result);
-                Title = "Ejercicio " + ejecicio.Nombre;
+                var ejercicio = JsonConvert.DeserializeObject<Ejercicio>(result);
+                Title = "Ejercicio " + ejercicio.Nombre;
                 // Any link without "youtube" is treated as an image URL and drawn as a CSS
                 // background. A null Link throws here and ends in the error alert.
-                if (!ejecicio.Link.Contains("youtube"))
+                if (!ejercicio.Link.Contains("youtube"))
                 {
 
                     HtmlWebViewSource video = new HtmlWebViewSource();
@@ -74,7 +74,7 @@ namespace ElnoRa.App
                                     </div>
                                 </body>
                                 </html>";
-                    video.Html = video.Html.Replace("{link}", ejecicio.Link);
+                    video.Html = video.Html.Replace("{link}", ejercicio.Link);
                     webView.Source = video;
                 }
                 else
@@ -97,35 +97,35 @@ namespace ElnoRa.App
                         </style>
                         </head>
                         <body>
-                        <iframe class='youtube-player' src='{ejecicio.Link}' frameborder='0'></iframe></body></html>";
+                        <iframe class='youtube-player' src='{ejercicio.Link}' frameborder='0'></iframe></body></html>";
                     webView.Source = video;
                 }
-                MusculosPrincipalesLabel.Text = ejecicio.MusculosPrincipales;
+                MusculosPrincipalesLabel.Text = ejercicio.MusculosPrincipales;
                 // Each title and text label is hidden when its field is null, empty or whitespace,
                 // so empty sections leave no heading.
-                MusculosPrincipalesLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.MusculosPrincipales);
-                MusculosPrincipalesTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.MusculosPrincipales);
+                MusculosPrincipalesLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.MusculosPrincipales);
+                MusculosPrincipalesTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.MusculosPrincipales);
 
-                MusculosSecundariosLabel.Text = ejecicio.MusculosSecundarios;
-                MusculosSecundariosLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.MusculosSecundarios);
-                MusculosSecundariosTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.MusculosSecundarios);
+                MusculosSecundariosLabel.Text = ejercicio.MusculosSecundarios;
+                MusculosSecundariosLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.MusculosSecundarios);
+                MusculosSecundariosTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.MusculosSecundarios);
 
-                MusculosAntagonistasLabel.Text = ejecicio.MusculosAntagonistas;
-                MusculosAntagonistasLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.MusculosAntagonistas);
-                MusculosAntagonistasTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.MusculosAntagonistas);
+                MusculosAntagonistasLabel.Text = ejercicio.MusculosAntagonistas;
+                MusculosAntagonistasLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.MusculosAntagonistas);
+                MusculosAntagonistasTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.MusculosAntagonistas);
 
-                EjecucionLabel.Text = ejecicio.Ejecucion;
-                EjecucionLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.Ejecucion);
-                EjecucionTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.Ejecucion);
+                EjecucionLabel.Text = ejercicio.Ejecucion;
+                EjecucionLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.Ejecucion);
+                EjecucionTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.Ejecucion);
 
-                ErroresFrecuentesLabel.Text = ejecicio.ErroresFrecuentes;
-                ErroresFrecuentesLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.ErroresFrecuentes);
-                ErroresFrecuentesTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejecicio.ErroresFrecuentes);
+                ErroresFrecuentesLabel.Text = ejercicio.ErroresFrecuentes;
+                ErroresFrecuentesLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.ErroresFrecuentes);
+                ErroresFrecuentesTitleLabel.IsVisible = !String.IsNullOrWhiteSpace(ejercicio.ErroresFrecuentes);
             }
             catch (Exception ex)
             {
                 // The alert uses the current Title, which stays unset if the failure happens
-                // before line 37.
+                // before the exercise has loaded.
                 await DisplayAlert(Title, ex.Message, "Aceptar");
             }
             finally
