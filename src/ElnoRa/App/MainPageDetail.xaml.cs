@@ -238,8 +238,8 @@ namespace ElnoRa.App
 
 		private async void Tap_Tapped(object sender, EventArgs e)
 		{
-			var taped = sender as StackLayout;
-			if (taped == null)
+			var tile = sender as StackLayout;
+			if (tile == null)
 				return;
 
 			//hay que buscar los datos del ususario, para ver si puede acceder a los módulos
@@ -293,11 +293,11 @@ namespace ElnoRa.App
 
 			// ClassId holds the module's Nombre, so routing depends on server names matching these
 			// literals exactly.
-			if (taped.ClassId == "Turnos")
+			if (tile.ClassId == "Turnos")
 			{
 				// SingleOrDefault throws if the client has two modules with this name, so this
 				// check assumes names are unique.
-				if (usuario.Modulos.SingleOrDefault(u => u.Nombre.Equals(taped.ClassId)) == null)
+				if (usuario.Modulos.SingleOrDefault(u => u.Nombre.Equals(tile.ClassId)) == null)
 				{
 					await DisplayAlert(this.Title, "No tenés este Módulo Activo. Pedíselo a tu Gimnasio.", "Aceptar");
 					return;
@@ -305,9 +305,9 @@ namespace ElnoRa.App
 
 				await Navigation.PushAsync(new TurnosPage());
 			}
-			else if (taped.ClassId == "Entrenamiento")
+			else if (tile.ClassId == "Entrenamiento")
 			{
-				if (usuario.Modulos.SingleOrDefault(u => u.Nombre.Equals(taped.ClassId)) == null)
+				if (usuario.Modulos.SingleOrDefault(u => u.Nombre.Equals(tile.ClassId)) == null)
 				{
 					await DisplayAlert(this.Title, "No tenés este Módulo Activo. Pedíselo a tu Gimnasio.", "Aceptar");
 					return;
@@ -315,9 +315,9 @@ namespace ElnoRa.App
 
 				await Navigation.PushAsync(new RutinasListPage());
 			}
-			else if (taped.ClassId == "Nutricion")
+			else if (tile.ClassId == "Nutricion")
 			{
-				if (usuario.Modulos.SingleOrDefault(u => u.Nombre.Equals(taped.ClassId)) == null)
+				if (usuario.Modulos.SingleOrDefault(u => u.Nombre.Equals(tile.ClassId)) == null)
 				{
 					await DisplayAlert(this.Title, "No tenés este Módulo Activo. Pedíselo a tu Gimnasio.", "Aceptar");
 					return;
@@ -325,30 +325,30 @@ namespace ElnoRa.App
 
 				await Navigation.PushAsync(new Dietas());
 			}
-			else if (taped.ClassId == "Dietas")
+			else if (tile.ClassId == "Dietas")
 			{                                             
 				await Navigation.PushAsync(new Dietas());
 			}
-			else if (taped.ClassId == "Progreso")
+			else if (tile.ClassId == "Progreso")
 			{
             }
-			else if (taped.ClassId == "Enciclopedia") {
+			else if (tile.ClassId == "Enciclopedia") {
 				await Navigation.PushAsync(new GrupoMuscularPage());
             }
-            else if (taped.ClassId == "Mis Encuestas")
+            else if (tile.ClassId == "Mis Encuestas")
             {
 	            await DisplayAlert(this.Title,
 		            $"No hay encuestas actualmente", "Aceptar");
             }
-            else if (taped.ClassId == "Mis Turnos")
+            else if (tile.ClassId == "Mis Turnos")
             {
 	            await Navigation.PushAsync(new MisTurnosPage());
             }
-            else if (taped.ClassId == "Carnet Digital")
+            else if (tile.ClassId == "Carnet Digital")
             {
 	            await Navigation.PushAsync(new CarnetPage());
             }
-            else if (taped.ClassId == "Clases Grabadas")
+            else if (tile.ClassId == "Clases Grabadas")
             {
 	            await Navigation.PushAsync(new ClasesPage());
             }
