@@ -12,7 +12,7 @@ namespace ElnoRa.App.DTOs
     public class Cliente : Persona, IBaja
     {
         /// <summary>
-        /// Never read or written by any shown member of this class.
+        /// Never read or written by any member of this class.
         /// </summary>
         private IDictionary<Guid, int> turnos = new Dictionary<Guid, int>();
 
