@@ -140,28 +140,20 @@ namespace ElnoRa.App
             try
                 {
                 IsBusy = true;
-                try
+                // Minutes until the class starts, rounded to the nearest whole minute. For
+                // example, 90.4 minutes left against a TiempoMaximoCancelacion of 120 gives
+                // 90, which is within the limit, so cancelling is refused. Zero or negative
+                // values, meaning the class has already started, are refused too.
+                var minutosRestantes = Convert.ToInt32(this.clase.Fecha.Subtract(DateTime.Now).TotalMinutes);
+                if  (minutosRestantes <= this.clase.TiempoMaximoCancelacion)
                     {
-                    // Minutes until the class starts, rounded to the nearest whole minute. For
-                    // example, 90.4 minutes left against a TiempoMaximoCancelacion of 120 gives
-                    // 90, which is within the limit, so cancelling is refused. Zero or negative
-                    // values, meaning the class has already started, are refused too.
-                    var minutosRestantes = Convert.ToInt32(this.clase.Fecha.Subtract(DateTime.Now).TotalMinutes);
-                    if  (minutosRestantes <= this.clase.TiempoMaximoCancelacion)
-                        {
-                        await DisplayAlert(this.Title, "No puedes cancelar está clase ya que estás dentro del tiempo límite", "Aceptar");
-                        return;
-                        }
-
-                    await BaseService.DeleteAsync("api/v1/reserva", $"id={this.clase.ReservaId}");
-                    }
-                catch (Exception ex)
-                    {
-                    // A failed delete keeps the booking: the page stays and says why.
-                    await DisplayAlert(this.Title, ex.Message, "Aceptar");
+                    await DisplayAlert(this.Title, "No puedes cancelar está clase ya que estás dentro del tiempo límite", "Aceptar");
                     return;
                     }
-                // Reached only once the delete has succeeded.
+
+                await BaseService.DeleteAsync("api/v1/reserva", $"id={this.clase.ReservaId}");
+                // Reached only once the delete has succeeded; a failed delete goes to the catch
+                // below, so the booking and the page stay.
                 this.clase.Estado = string.Empty;
                 await Navigation.PopModalAsync();
                 }
